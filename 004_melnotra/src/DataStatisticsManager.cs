@@ -1,0 +1,93 @@
+using UnityEngine;
+using melnotra.datastatistics;
+
+/// <summary>
+/// Lazily created facade over the Android analytics backend. Every call initialises it on first
+/// use.
+/// </summary>
+public static class DataStatisticsManager
+{
+    private static IDataStatistics dataStatistics;
+
+    public const string HeaderOfInter_Show = "ShowInterstitialAd_";
+    public const string HeaderOfInter_Comp = "CompletedInterstitialAd_";
+
+    public const string HeaderOfRwd_Show = "ShowRewardAd_";
+    public const string HeaderOfRwd_Comp = "CompletedRewardAd_";
+
+    public static void Init()
+    {
+        if (dataStatistics == null)
+        {
+            dataStatistics = new LocalDataStatistics_Android();
+            dataStatistics.InitStatistics();
+            // Allocation policy is requested once, right after the backend is created.
+            AdsAllocationPolicy("YOUR_AGENCY_ID");
+        }
+    }
+
+    public static void EventComplete(DataStatisticsType type, string _adsSoltid, string _level, string date = "")
+    {
+        IsNull();
+        dataStatistics.EventComplete(type, _adsSoltid, _level, date);
+    }
+
+    public static bool CanPlayAdsOfType(string _adsSoltId, int _level)
+    {
+        IsNull();
+        return dataStatistics.CanPlayAdsOfType(_adsSoltId, _level);
+    }
+
+    public static string[] AdsArrayWithSoltId(AdsType adsType, string _adsSoltId, string soltName)
+    {
+        IsNull();
+        string _adsNameStr = dataStatistics.AdsArrayWithSoltId(adsType, _adsSoltId, soltName);
+        // A null or empty policy string becomes null rather than an empty array. Network names are
+        // separated by '&' in priority order.
+        if (string.IsNullOrEmpty(_adsNameStr)) { return null; }
+        string[] arr = _adsNameStr.Split('&');
+        return arr;
+    }
+
+    public static void AdsAllocationPolicy(string agenId)
+    {
+        IsNull();
+        dataStatistics.AdsAllocationPolicy(agenId);
+    }
+
+    public static int RwdBreaksTimeCnt()
+    {
+        IsNull();
+        return dataStatistics.RwdBreaksTimeCnt();
+    }
+
+    /// <summary>
+    /// 广告显示事件上报（通用）
+    /// </summary>
+    /// <param name="type">统计名称</param>
+    /// <param name="_adsSoltid">广告位ID</param>
+    /// <param name="_adsName">广告位名称</param>
+    /// <param name="_level">关卡ID</param>
+    public static void AdsEvent(string type, string _adsSoltid, string _adsName, string _level)
+    {
+        IsNull();
+        dataStatistics.AdsEvent(type, _adsSoltid, _adsName, _level);
+    }
+
+    public static void AdsShowComplete(AdsType adsType,string adSoltName,string _adsSoltid, string content)
+    {
+        IsNull();
+        dataStatistics.AdsShowComplete(adsType,adSoltName, _adsSoltid, content);
+    }
+
+    ////-------私有--------/////
+
+    private static void IsNull()
+    {
+        // Init returns early once the backend exists, so repeated calls are harmless.
+        if (dataStatistics == null)
+        {
+            Init();
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using System;
+
+namespace TMPro
+{
+    [Serializable]
+    public class TMP_DigitValidator : TMP_InputValidator
+    {
+        /// <summary>
+        /// Accepts only ASCII 0 to 9 and advances the caret. Returning char 0 rejects the
+        /// character.
+        /// </summary>
+        public override char Validate(ref string text, ref int pos, char ch)
+        {
+            if (ch >= '0' && ch <= '9')
+            {
+                pos += 1;
+                return ch;
+            }
+            return (char)0;
+        }
+    }
+}

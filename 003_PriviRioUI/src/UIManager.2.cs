@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using PriviRio.Common;
 using UnityEngine;
-using PriviRio.Common.Execution;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using System.Linq;

@@ -27,7 +27,10 @@ public static class AdsManager
 
     public static void Init()
     {
-        localAdvertising = new LocalAdvertisingAndroid();
+        if (Application.platform == RuntimePlatform.Android)
+            localAdvertising = new LocalAdvertisingAndroid();
+        else
+            localAdvertising = new LocalAdvertisingEditor();
         localAdvertising.InitAds();
         InitRwdAds();
         InitInterAds();
@@ -107,7 +110,16 @@ public static class AdsManager
     /// <param name="_content"></param>
     public static void EditorSulmAds(string _content)
     {
-        
+        try
+        {
+            RewardResult result = JsonUtility.FromJson<RewardResult>(_content);
+            callback_ads[0](WatchState.Close, result.successful);
+            callback_ads.Clear();
+        }
+        catch (System.Exception e)
+        {
+            Debug.LogError(" unity logerror is e : " + e);
+        }
     }
 
     /// <summary>

@@ -19,7 +19,10 @@ public static class DataStatisticsManager
     {
         if (dataStatistics == null)
         {
-            dataStatistics = new LocalDataStatistics_Android();
+            if (Application.platform == RuntimePlatform.Android)
+                dataStatistics = new LocalDataStatistics_Android();
+            else
+                dataStatistics = new LocalDataStatistics_Editor();
             dataStatistics.InitStatistics();
             // Allocation policy is requested once, right after the backend is created.
             AdsAllocationPolicy("YOUR_AGENCY_ID");

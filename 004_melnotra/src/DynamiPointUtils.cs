@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using PriviRio.Framework;
 
 /// <summary>
 /// Chooses each round's stages from the small, medium and large map pools while steering away from

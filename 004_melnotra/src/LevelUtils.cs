@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using PriviRio.Framework;
 /// <summary>
 /// 等级管理
 /// </summary>

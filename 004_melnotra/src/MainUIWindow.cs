@@ -50,7 +50,7 @@ public class MainUIWindow : MenuWindow
         // Start does nothing while the player object is inactive.
         if (GameIngView.I.player.gameObject.activeSelf == false) return;
 
-        GameIngView.I.ClickEvent();
+        GameIngView.I.ClickEvent(false, true, true);
         GameViewPresenters.CloseWindow("MainUIWindow");
         // Shows again the label that OnLoad hid.
         GameIngView.I.m_tfLabelPar.gameObject.SetActive(true);

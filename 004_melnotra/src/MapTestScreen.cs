@@ -184,7 +184,7 @@ public class MapTestScreen : MonoBehaviour
         int ibase = hang[0].Split(',').Length;
         int litCount = idList.Count;
         //根据颜色种类 创建几种颜色的 链接真实的颜色的list
-        int[] intQueueList = Algorithm.getlitIntbyDiff(0, litCount, 2);
+        List<int> intQueueList = Algorithm.getlitIntbyDiff(0, litCount, 2);
         //存链接 所有生成格子中的起点周围路面
         List<Transform> tfList = new List<Transform>();
 

@@ -105,7 +105,7 @@ public class Test : MonoBehaviour
         int ibase = hang[0].Split(',').Length;
         int litCount = idList.Count;
         //根据颜色种类 创建几种颜色的 链接真实的颜色的list
-        int[] intQueueList = Algorithm.getlitIntbyDiff(0, litCount, 2);
+        List<int> intQueueList = Algorithm.getlitIntbyDiff(0, litCount, 2);
 
                 for (int i = 0; i < idList.Count; i++)
                 {

@@ -1,4 +1,5 @@
 using UnityEngine;
+using PriviRio.Framework;
 
 public static class UserInfoUtils
 {

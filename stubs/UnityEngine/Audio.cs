@@ -1,0 +1,36 @@
+// Stand-in for UnityEngine's AudioClip and AudioSource: state is kept, nothing sounds.
+using System;
+
+namespace UnityEngine
+{
+    public sealed class AudioClip : Object { }
+
+    public class AudioSource : Behaviour
+    {
+        float m_Volume = 1f;
+        [NonSerialized] bool m_Playing; // a copy made by Instantiate is not playing
+
+        public AudioClip clip { get; set; }
+
+        public float volume
+        {
+            get => m_Volume;
+            set => m_Volume = value < 0f ? 0f : value > 1f ? 1f : value;
+        }
+
+        public bool loop { get; set; }
+
+        // True from Play (with a clip, on an active and enabled source) until the source is disabled.
+        public bool isPlaying => m_Playing;
+
+        public void Play() => m_Playing = clip != null && enabled && gameObject.activeInHierarchy;
+
+        // A one-shot mixes over whatever plays and ends by itself; nothing of it is kept.
+        public void PlayOneShot(AudioClip clip, float volumeScale)
+        {
+            if (clip == null) Debug.LogError("PlayOneShot was called with a null AudioClip.");
+        }
+
+        void OnDisable() => m_Playing = false;
+    }
+}

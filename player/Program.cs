@@ -14,7 +14,16 @@ public static class Program
         for (int i = 0; i < args.Length; i++)
         {
             if (args[i] == "--save" && i + 1 < args.Length) save = args[++i];
-            else if (args[i] == "--platform" && i + 1 < args.Length) Host.Platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), args[++i], true);
+            else if (args[i] == "--platform" && i + 1 < args.Length)
+            {
+                object platform;
+                if (!Enum.TryParse(typeof(RuntimePlatform), args[++i], true, out platform))
+                {
+                    Console.Error.WriteLine("unknown platform '" + args[i] + "'; one of: " + string.Join(", ", Enum.GetNames(typeof(RuntimePlatform))));
+                    return 2;
+                }
+                Host.Platform = (RuntimePlatform)platform;
+            }
             else
             {
                 Console.Error.WriteLine("usage: player [--save <folder>] [--platform <RuntimePlatform>]");

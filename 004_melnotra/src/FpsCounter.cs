@@ -3,7 +3,7 @@ using UnityEngine;
 public class FpsCounter : MonoBehaviour
 {
     private float timeA;
-    public int fps = 0;
+    public int fps = 1;
     public int lastFPS = 0;
     public GUIStyle textStyle;
 
@@ -18,15 +18,15 @@ public class FpsCounter : MonoBehaviour
     {
         // Frames are counted over windows of just over one second. The +1 adds the frame that
         // closes the window, so 59 counted gives 60.
-        if (Time.timeSinceLevelLoad - timeA <= 1)
+        if (Time.timeSinceLevelLoad - timeA < 1)
         {
             fps++;
         }
         else
         {
-            lastFPS = fps + 1;
+            lastFPS = fps;
             timeA = Time.timeSinceLevelLoad;
-            fps = 0;
+            fps = 1;
         }
     }
 

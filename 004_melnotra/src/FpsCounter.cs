@@ -3,7 +3,7 @@ using UnityEngine;
 public class FpsCounter : MonoBehaviour
 {
     private float timeA;
-    public int fps = 1;
+    public int fps = 0;
     public int lastFPS = 0;
     public GUIStyle textStyle;
 
@@ -16,8 +16,8 @@ public class FpsCounter : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Frames are counted over windows of just over one second. The +1 adds the frame that
-        // closes the window, so 59 counted gives 60.
+        // Frames are counted over windows of one second. The frame that closes a window is the
+        // first of the next, so 60 frames a second give 60.
         if (Time.timeSinceLevelLoad - timeA < 1)
         {
             fps++;

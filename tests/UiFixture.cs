@@ -1,14 +1,16 @@
 using System;
 using System.Collections.Generic;
+using PriviRio.Common;
 using PriviRio.UI;
 using UnityEngine;
 using UnityEngine.UI;
 
 // Builds a UIManager the way a scene holds one: a root canvas with its scaler, the view root, the modal
-// overlay template and the given view templates (assets), then runs Init. Shared by the UI tests.
+// overlay, loading bar and message templates, a language table and the given view templates (assets), then
+// runs Init. Shared by the UI tests.
 public static class UiFixture
 {
-    public static UIManager BuildManager(params ViewTemplate[] templates)
+    public static UIManager BuildManager(LangSetting lang, params ViewTemplate[] templates)
     {
         var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas), typeof(CanvasScaler));
         SceneBuilder.Set(canvas.GetComponent<CanvasScaler>(), "m_ReferenceResolution", new Vector2(1080f, 1920f));
@@ -23,9 +25,11 @@ public static class UiFixture
             SceneBuilder.Set(o.GetComponent<SolidColorModalOverlay>(), "m_Image", o.GetComponent<Image>());
             return (RectTransform)o.transform;
         }));
+        SceneBuilder.Set(ui, "m_LoadingBarTemplate", Host.Asset(() => (RectTransform)new GameObject("LoadingBar", typeof(RectTransform), typeof(UILoadingBar)).transform));
+        SceneBuilder.Set(ui, "m_MessageTemplate", Host.Asset(() => (RectTransform)new GameObject("Message", typeof(RectTransform), typeof(MessageView)).transform));
+        SceneBuilder.Set(ui, "m_LangSetting", lang ?? new LangSetting());
         SceneBuilder.Set(ui, "m_DefaultAudio", new UIManager.AudioSetting());
         SceneBuilder.Set(ui, "m_ViewTemplates", new ViewTemplateList { ViewTemplates = new List<ViewTemplate>(templates) });
-        Host.Step();
         ui.Init();
         return ui;
     }

@@ -24,7 +24,7 @@ public class UiManagerTests : StandInTest
     [Fact]
     public void U1_GoToScreen_slides_screens_and_tracks_current_and_previous()
     {
-        UIManager ui = UiFixture.BuildManager(
+        UIManager ui = UiFixture.BuildManager(null,
             UiFixture.Template<ScreenView>("Home", ViewType.Screen, build: ScreenEffects),
             UiFixture.Template<ScreenView>("Shop", ViewType.Screen, build: ScreenEffects));
         ui.GoToScreen("Home");
@@ -51,7 +51,7 @@ public class UiManagerTests : StandInTest
     [Fact]
     public void U2_Windows_popup_with_overlay_sort_and_close_top_down()
     {
-        UIManager ui = UiFixture.BuildManager(
+        UIManager ui = UiFixture.BuildManager(null,
             UiFixture.Template<WindowView>("A", ViewType.Window, 5),
             UiFixture.Template<WindowView>("B", ViewType.Window, 0),
             UiFixture.Template<WindowView>("C", ViewType.Window, 9));
@@ -91,7 +91,7 @@ public class UiManagerTests : StandInTest
     [Fact]
     public void U6_Action_buttons_reach_their_handler_once_per_interval()
     {
-        UIManager ui = UiFixture.BuildManager(
+        UIManager ui = UiFixture.BuildManager(null,
             UiFixture.Template<CounterView>("Counter", ViewType.Screen, build: go => UiFixture.Child(go, "BtnPlus", typeof(RectTransform), typeof(UIButton))),
             UiFixture.Template<WindowView>("Dialog", ViewType.Window, build: go => UiFixture.Child(go, "BtnClose", typeof(RectTransform), typeof(UIButton))));
         ui.GoToScreen("Counter");

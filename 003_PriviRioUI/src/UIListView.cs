@@ -209,6 +209,8 @@ namespace PriviRio.UI
         public static UIListItemViewStandard CreateDefaultItemTemplate(GameObject parent)
         {
             GameObject itemTemplate = Common.UGUIUtil.CreateUIObject("ItemTemplate", parent);
+            // Hidden like any template, so the view's Awake waits for a clone with its images set.
+            itemTemplate.SetActive(false);
             var bgImage = itemTemplate.AddComponent<Image>();
             var itemView = itemTemplate.AddComponent<UIListItemViewStandard>();
             itemTemplate.GetComponent<RectTransform>().sizeDelta = new Vector2(160, 42);
@@ -1149,9 +1151,10 @@ namespace PriviRio.UI
                     // The full-in-view list starts as a copy of the in-view indices. Whole columns
                     // of _inViewRow entries are then trimmed from the tail and from the head. Both
                     // trims are based on how far the scroll position sits past the panel's left
-                    // edge.
-                    _fullInViewItemIndices.RemoveRange(_inViewItemIndices.Count - fullInViewRowTail * _inViewRow, fullInViewRowTail * _inViewRow);
-                    _fullInViewItemIndices.RemoveRange(0, fullInViewRowHead * _inViewRow);
+                    // edge. A window cut short by the end of the data keeps at most what it has.
+                    int fullCount = Mathf.Min(_fullInViewItemIndices.Count, (_inViewCol - fullInViewRowTail) * _inViewRow);
+                    _fullInViewItemIndices.RemoveRange(fullCount, _fullInViewItemIndices.Count - fullCount);
+                    _fullInViewItemIndices.RemoveRange(0, Mathf.Min(fullCount, fullInViewRowHead * _inViewRow));
 
                     // EqualsListInt ignores order, so the event fires only when the set of fully
                     // visible indices changes, not on every scroll frame.

@@ -782,6 +782,13 @@ namespace PriviRio.UI
         {
             yield return 1;
 
+            // Another message started in the same frame may be showing by now; this one then waits.
+            if (messageViewList.Count > 0)
+            {
+                stackedMessageList.Add(msgData);
+                yield break;
+            }
+
             MessageView msgView = AddViewToLayer<MessageView>(GetLayer(LayerName.Popup), MESSAGE_TMPL_NAME, MESSAGE_TMPL_NAME, 1);
             _popupSorter.RegisterChild(msgView.rectTransform, PopupSortingLayer.Message, 0);
             _popupSorter.Sort();

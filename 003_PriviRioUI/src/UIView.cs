@@ -78,8 +78,8 @@ namespace PriviRio.UI
 			// Safe area is in pixels with origin at bottom-left; offsets are converted to canvas
 			// units. Example: safe yMax 2000 on a 2100 high screen at scale 0.5 gives a 50 unit
 			// top inset.
-			m_SafeAreaContainer.offsetMin = new Vector2(safeArea.x * scale, (Screen.height - safeArea.yMax) * scale);
-			m_SafeAreaContainer.offsetMax = new Vector2(-(Screen.width - safeArea.xMax) * scale, -safeArea.yMin * scale);
+			m_SafeAreaContainer.offsetMin = new Vector2(safeArea.x * scale, safeArea.yMin * scale);
+			m_SafeAreaContainer.offsetMax = new Vector2(-(Screen.width - safeArea.xMax) * scale, -(Screen.height - safeArea.yMax) * scale);
 
 			Debug.LogFormat("[UI] {0} Set safe area container: offsetMin={1}, offsetMax={2}, safeRect={3}",
 				TemplateName,

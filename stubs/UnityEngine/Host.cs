@@ -6,6 +6,7 @@ namespace UnityEngine
     public static partial class Host
     {
         public static int ScreenWidth = 1080, ScreenHeight = 1920;
+        public static Rect? SafeArea;                // Screen.safeArea in pixels; null: the whole screen
         public static RuntimePlatform Platform = RuntimePlatform.LinuxPlayer;
         public static string PersistentDataPath;   // null: a default folder under the system temp folder
 
@@ -69,6 +70,7 @@ namespace UnityEngine
             QuitRequested = false;
             ScreenWidth = 1080;
             ScreenHeight = 1920;
+            SafeArea = null;
             Platform = RuntimePlatform.LinuxPlayer;
             PersistentDataPath = null;
         }

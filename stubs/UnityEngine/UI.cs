@@ -80,7 +80,9 @@ namespace UnityEngine.UI
         }
     }
 
-    // Compile-level scroll view: it keeps its settings and normalized position (no dragging, content not moved).
+    // A scroll view without dragging: normalizedPosition is where the content lies in the viewport ((0,0)
+    // bottom-left, (1,1) top-right) and setting it moves the content along each axis where the content is the
+    // larger. Each LateUpdate, a change of the content's or the viewport's rect raises onValueChanged.
     public class ScrollRect : UIBehaviour
     {
         [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
@@ -90,7 +92,7 @@ namespace UnityEngine.UI
         [SerializeField] bool m_Horizontal = true;
         [SerializeField] bool m_Vertical = true;
         [SerializeField] ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
-        [SerializeField] Vector2 m_NormalizedPosition = new Vector2(0f, 1f); // content at its top-left
+        Rect m_PrevContent, m_PrevView;
 
         public RectTransform content { get { return m_Content; } set { m_Content = value; } }
         public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
@@ -98,16 +100,50 @@ namespace UnityEngine.UI
         public bool vertical { get { return m_Vertical; } set { m_Vertical = value; } }
         public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } }
 
-        // (0,0) is bottom-left, (1,1) top-right; a change raises onValueChanged with the new position.
         public Vector2 normalizedPosition
         {
-            get { return m_NormalizedPosition; }
+            get
+            {
+                Bounds(out Rect c, out Rect v);
+                return new Vector2(Normalized(c.x, c.width, v.x, v.width), Normalized(c.y, c.height, v.y, v.height));
+            }
             set
             {
-                if (value == m_NormalizedPosition) return;
-                m_NormalizedPosition = value;
-                m_OnValueChanged.Invoke(value);
+                Bounds(out Rect c, out Rect v);
+                float dx = c.width > v.width ? v.x - value.x * (c.width - v.width) - c.x : 0f;
+                float dy = c.height > v.height ? v.y - value.y * (c.height - v.height) - c.y : 0f;
+                m_Content.anchoredPosition += new Vector2(dx, dy);
             }
+        }
+
+        // 0 with the content's low edge at the view's, 1 with its high edge there; a content no larger than
+        // the view reads 0, or 1 when it starts below the view.
+        static float Normalized(float contentMin, float contentSize, float viewMin, float viewSize)
+        {
+            float hidden = contentSize - viewSize;
+            if (hidden <= 0f) return viewMin > contentMin ? 1f : 0f;
+            return (viewMin - contentMin) / hidden;
+        }
+
+        // The content's and the viewport's rects (the scroll view's own without a viewport), placed by their
+        // world positions (no rotation or scale).
+        void Bounds(out Rect content, out Rect view)
+        {
+            RectTransform viewRect = m_Viewport != null ? m_Viewport : (RectTransform)transform;
+            Vector3 d = m_Content.position - viewRect.position;
+            Rect r = m_Content.rect;
+            content = new Rect(d.x + r.x, d.y + r.y, r.width, r.height);
+            view = viewRect.rect;
+        }
+
+        protected virtual void LateUpdate()
+        {
+            if (m_Content == null) return;
+            Bounds(out Rect c, out Rect v);
+            if (c.Equals(m_PrevContent) && v.Equals(m_PrevView)) return;
+            m_PrevContent = c;
+            m_PrevView = v;
+            m_OnValueChanged.Invoke(normalizedPosition);
         }
     }
 

@@ -94,33 +94,12 @@ public class NativeTests : StandInTest
 
         // The game on Android (the start as its own process): it starts and a level is won, ads and
         // statistics going through the bridge (no ad), not through the editor's implementations.
-        string output = PlayOnAndroid("wait 5", "click BtnStart", "wait 4", "click TapArea", "wait 6", "show");
+        PlayerPlatform = "Android";
+        string output = Play("wait 5", "click BtnStart", "wait 4", "click TapArea", "wait 6", "show");
         Assert.Contains("TextRoundLevel: 1", output);
         Assert.Contains("android statistics statUserInfo", output);
         Assert.DoesNotContain("editor ", output);
         Assert.DoesNotContain("Exception", output);
-    }
-
-    // Runs the built player (player.dll beside the tests) with the platform Android on SaveDir.
-    string PlayOnAndroid(params string[] commands)
-    {
-        var psi = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet")
-        {
-            RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false
-        };
-        foreach (string arg in new[] { Path.Combine(AppContext.BaseDirectory, "player.dll"), "--platform", "Android", "--save", SaveDir })
-            psi.ArgumentList.Add(arg);
-        using (Process p = Process.Start(psi))
-        {
-            Task<string> output = p.StandardOutput.ReadToEndAsync(), errors = p.StandardError.ReadToEndAsync();
-            p.StandardInput.Write(string.Join("\n", commands) + "\nquit\n");
-            p.StandardInput.Close();
-            bool ended = p.WaitForExit(60000);
-            if (!ended) p.Kill(true);
-            Assert.True(ended, "the player did not end");
-            Assert.Equal("", errors.Result);
-            return output.Result;
-        }
     }
 
     [Fact]

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Runtime.Loader;
-using System.Threading.Tasks;
 using PriviRio.Native;
 using UnityEngine;
 using Xunit;

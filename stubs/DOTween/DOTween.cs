@@ -15,24 +15,28 @@ namespace DG.Tweening
         }
 
         public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration) =>
-            new TweenerCore<float>(getter, setter, endValue, duration, Lerp.Float, (a, b) => a + b);
+            Tweeners.Float(null, getter, setter, endValue, duration);
 
         public static Tweener To(DOGetter<int> getter, DOSetter<int> setter, int endValue, float duration) =>
-            new TweenerCore<int>(getter, setter, endValue, duration, Lerp.Int, (a, b) => a + b);
+            new TweenerCore<int>(getter, setter, endValue, duration, (a, b, e) => (int)Math.Round(a + (b - a) * (double)e), (a, b) => a + b);
 
         public static Tweener To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration) =>
-            new TweenerCore<Vector3>(getter, setter, endValue, duration, Lerp.Vector3, (a, b) => a + b);
+            Tweeners.Vector3(null, getter, setter, endValue, duration);
 
         public static Sequence Sequence() => new Sequence();
     }
 
-    // Unclamped interpolation (Back and Elastic eases overshoot).
-    internal static class Lerp
+    // Tweeners of one value type: unclamped interpolation (Back eases overshoot) and addition (SetRelative).
+    internal static class Tweeners
     {
-        public static float Float(float a, float b, float e) => a + (b - a) * e;
-        public static int Int(int a, int b, float e) => (int)Math.Round(a + (b - a) * (double)e);
-        public static Vector2 Vector2(Vector2 a, Vector2 b, float e) => new Vector2(a.x + (b.x - a.x) * e, a.y + (b.y - a.y) * e);
-        public static Vector3 Vector3(Vector3 a, Vector3 b, float e) => a + (b - a) * e;
+        internal static TweenerCore<float> Float(UnityEngine.Object target, DOGetter<float> get, DOSetter<float> set, float end, float duration) =>
+            new TweenerCore<float>(get, set, end, duration, (a, b, e) => a + (b - a) * e, (a, b) => a + b, target);
+
+        internal static TweenerCore<Vector2> Vector2(UnityEngine.Object target, DOGetter<Vector2> get, DOSetter<Vector2> set, Vector2 end, float duration) =>
+            new TweenerCore<Vector2>(get, set, end, duration, (a, b, e) => a + (b - a) * e, (a, b) => a + b, target);
+
+        internal static TweenerCore<Vector3> Vector3(UnityEngine.Object target, DOGetter<Vector3> get, DOSetter<Vector3> set, Vector3 end, float duration) =>
+            new TweenerCore<Vector3>(get, set, end, duration, (a, b, e) => a + (b - a) * e, (a, b) => a + b, target);
     }
 
     internal static class TweenManager

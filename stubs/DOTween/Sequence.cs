@@ -13,7 +13,6 @@ namespace DG.Tweening
         }
 
         readonly List<Item> items = new List<Item>();   // ordered by start time
-        double lastInsert;                             // where the last added tween starts (for Join)
         double lastPos;
 
         internal Sequence() : base(Ease.Linear) { }
@@ -25,13 +24,13 @@ namespace DG.Tweening
             int i = items.Count;
             while (i > 0 && items[i - 1].start > at) i--;
             items.Insert(i, new Item { start = at, tween = t });
-            lastInsert = at;
+            LastInsert = at;
             double end = 0;
             foreach (Item it in items) end = Math.Max(end, it.start + it.tween.FullDuration());
             duration = (float)end;
         }
 
-        internal double LastInsert => lastInsert;
+        internal double LastInsert { get; private set; } // where the last added tween starts (for Join)
 
         internal override void Startup() { }
 

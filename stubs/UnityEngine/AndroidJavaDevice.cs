@@ -104,14 +104,14 @@ namespace UnityEngine
     }
 
     // com.alralor.nativecommon.DeviceService: ids made once per run of the device and kept, the
-    // machine's uptime, an in-memory clipboard; the settings screens it would open don't exist here.
+    // machine's uptime; nothing reads the clipboard back, and the settings screens it would open
+    // don't exist here.
     internal static class JavaDeviceService
     {
         static readonly string s_AndroidId = Convert.ToHexString(RandomNumberGenerator.GetBytes(8)).ToLowerInvariant();
         static readonly string s_AdvertisingId = Guid.NewGuid().ToString();
         static readonly string s_EncryptKey = Convert.ToHexString(RandomNumberGenerator.GetBytes(16));
         static readonly long s_InstallTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(); // first use = install
-        static string s_Clipboard;
 
         public static string GetAndroidID() => s_AndroidId;
         public static string GetGoogleAdvertiseID() => s_AdvertisingId;
@@ -119,7 +119,7 @@ namespace UnityEngine
         public static long GetFirstInstalltime() => s_InstallTime;
         public static long GetLastUpdatetime() => s_InstallTime; // never updated
         public static long GetElapsedRealtime() => Environment.TickCount64; // ms since boot, as SystemClock.elapsedRealtime
-        public static void CopyToClipboard(string text) => s_Clipboard = text;
+        public static void CopyToClipboard(string text) { }
 
         public static void StartAddGoogleAccountIntent() => JavaClasses.Log("no account screen on the stand-in");
         public static void OpenOverlayPermission() => JavaClasses.Log("no overlay permission screen on the stand-in");

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Animator: no animation plays; bool parameters are kept.
+// Stand-in for UnityEngine's Animator: no animation plays; bool parameters are kept, and cleared when it is disabled.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -7,11 +7,8 @@ namespace UnityEngine
     {
         readonly Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
 
-        public void SetBool(string name, bool value) => m_Bools[name] = value;
+        public void SetBool(string name, bool value) { m_Bools[name] = value; }
 
-        public bool GetBool(string name) => m_Bools.TryGetValue(name, out bool v) && v;
-
-        // As in Unity (keepAnimatorStateOnDisable off by default), disabling resets the parameters.
-        void OnDisable() => m_Bools.Clear();
+        void OnDisable() { m_Bools.Clear(); }
     }
 }

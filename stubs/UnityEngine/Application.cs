@@ -50,7 +50,5 @@ namespace UnityEngine
             try { handler(condition, stackTrace, type); }
             catch (Exception e) { Console.WriteLine("Exception in logMessageReceived handler: " + e); }
         }
-
-        internal static void ResetSettings() { targetFrameRate = -1; }
     }
 }

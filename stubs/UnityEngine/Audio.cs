@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine's AudioClip and AudioSource: state is kept, nothing sounds.
-using System;
-
 namespace UnityEngine
 {
     public sealed class AudioClip : Object { }
@@ -8,7 +6,6 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         float m_Volume = 1f;
-        [NonSerialized] bool m_Playing; // a copy made by Instantiate is not playing
 
         public AudioClip clip { get; set; }
 
@@ -20,17 +17,12 @@ namespace UnityEngine
 
         public bool loop { get; set; }
 
-        // True from Play (with a clip, on an active and enabled source) until the source is disabled.
-        public bool isPlaying => m_Playing;
-
-        public void Play() => m_Playing = clip != null && enabled && gameObject.activeInHierarchy;
+        public void Play() { }
 
         // A one-shot mixes over whatever plays and ends by itself; nothing of it is kept.
         public void PlayOneShot(AudioClip clip, float volumeScale)
         {
             if (clip == null) Debug.LogError("PlayOneShot was called with a null AudioClip.");
         }
-
-        void OnDisable() => m_Playing = false;
     }
 }

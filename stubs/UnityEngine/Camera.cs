@@ -20,7 +20,7 @@ namespace UnityEngine
 
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f; // half the view height in world units
-        public Color backgroundColor { get; set; } = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
+        public Color backgroundColor { get; } = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
         public RenderTexture targetTexture { get; set; }
 
         public float aspect
@@ -39,7 +39,7 @@ namespace UnityEngine
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             HalfView(out float w, out float h, out float halfW, out float halfH);
-            Vector3 local = PhysicsMath.InvRot(transform.rotation, position - transform.position);
+            Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
             return new Vector3((local.x / halfW + 1f) * 0.5f * w, (local.y / halfH + 1f) * 0.5f * h, local.z);
         }
 
@@ -47,14 +47,14 @@ namespace UnityEngine
         {
             HalfView(out float w, out float h, out float halfW, out float halfH);
             var local = new Vector3((position.x / w * 2f - 1f) * halfW, (position.y / h * 2f - 1f) * halfH, position.z);
-            return transform.position + PhysicsMath.Rot(transform.rotation, local);
+            return transform.position + transform.rotation * local;
         }
 
         // From the near clip plane at the screen point (its z is ignored), along the camera's forward.
         public Ray ScreenPointToRay(Vector3 position)
         {
             Vector3 origin = ScreenToWorldPoint(new Vector3(position.x, position.y, NearClipPlane));
-            return new Ray(origin, PhysicsMath.Rot(transform.rotation, new Vector3(0f, 0f, 1f)));
+            return new Ray(origin, transform.forward);
         }
 
         void PixelSize(out float w, out float h)

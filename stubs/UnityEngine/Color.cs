@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine's Color (float RGBA 0..1) and Color32 (byte RGBA).
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -26,11 +25,6 @@ namespace UnityEngine
             f = f < 0f ? 0f : f > 1f ? 1f : f;
             return (byte)Math.Round(f * 255f);
         }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
-        }
     }
 
     [Serializable]
@@ -39,7 +33,5 @@ namespace UnityEngine
         public byte r, g, b, a;
 
         public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-
-        public override string ToString() { return string.Format("RGBA({0}, {1}, {2}, {3})", r, g, b, a); }
     }
 }

@@ -18,9 +18,7 @@ namespace UnityEngine
 
         public Transform transform { get { return m_GameObject.m_Transform; } }
 
-        public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
-
-        public bool CompareTag(string tag) { return m_GameObject.CompareTag(tag); }
+        public string tag { get { return m_GameObject.tag; } }
 
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
 
@@ -39,11 +37,6 @@ namespace UnityEngine
         public T[] GetComponentsInParent<T>() { return m_GameObject.GetComponentsInParent<T>(); }
 
         public void SendMessage(string methodName, SendMessageOptions options) { m_GameObject.SendMessage(methodName, null, options); }
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            m_GameObject.SendMessage(methodName, value, options);
-        }
     }
 
     public class Behaviour : Component
@@ -71,8 +64,6 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        internal readonly List<Coroutine> m_Coroutines = new List<Coroutine>();
-
         // Runs the routine at once up to its first yield; it then resumes as its yields say.
         public Coroutine StartCoroutine(IEnumerator routine)
         {

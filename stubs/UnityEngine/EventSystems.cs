@@ -8,7 +8,6 @@ namespace UnityEngine.EventSystems
     public abstract class UIBehaviour : MonoBehaviour
     {
         protected virtual void Awake() { }
-        protected virtual void OnEnable() { }
         protected virtual void Start() { }
         protected virtual void OnDisable() { }
         protected virtual void OnRectTransformDimensionsChange() { }
@@ -38,9 +37,8 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        protected override void OnEnable()
+        void OnEnable()
         {
-            base.OnEnable();
             s_Enabled.Remove(this);
             s_Enabled.Add(this);
         }
@@ -63,33 +61,27 @@ namespace UnityEngine.EventSystems
 
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 
-        public InputButton button { get; set; } = InputButton.Left;
-        public Vector2 position { get; set; }
+        public InputButton button { get; } = InputButton.Left;
     }
 
-    public interface IEventSystemHandler { }
-    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
-    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
-    public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
+    public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IPointerEnterHandler { void OnPointerEnter(PointerEventData eventData); }
+    public interface IPointerExitHandler { void OnPointerExit(PointerEventData eventData); }
+    public interface ISubmitHandler { void OnSubmit(BaseEventData eventData); }
 
     public static class ExecuteEvents
     {
         public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
 
-        static readonly EventFunction<IPointerDownHandler> s_PointerDown = (h, d) => h.OnPointerDown((PointerEventData)d);
-        static readonly EventFunction<IPointerUpHandler> s_PointerUp = (h, d) => h.OnPointerUp((PointerEventData)d);
-        static readonly EventFunction<IPointerClickHandler> s_PointerClick = (h, d) => h.OnPointerClick((PointerEventData)d);
-
-        public static EventFunction<IPointerDownHandler> pointerDownHandler { get { return s_PointerDown; } }
-        public static EventFunction<IPointerUpHandler> pointerUpHandler { get { return s_PointerUp; } }
-        public static EventFunction<IPointerClickHandler> pointerClickHandler { get { return s_PointerClick; } }
+        public static EventFunction<IPointerDownHandler> pointerDownHandler { get; } = (h, d) => h.OnPointerDown((PointerEventData)d);
+        public static EventFunction<IPointerUpHandler> pointerUpHandler { get; } = (h, d) => h.OnPointerUp((PointerEventData)d);
+        public static EventFunction<IPointerClickHandler> pointerClickHandler { get; } = (h, d) => h.OnPointerClick((PointerEventData)d);
 
         // Calls the handler on every component of target that implements T (behaviours only when active and
         // enabled). An exception in a handler is logged and the others still run. True if any handler ran.
-        public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
+        public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor)
         {
             if (target == null) return false;
             var handlers = new List<T>();

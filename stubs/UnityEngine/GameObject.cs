@@ -18,7 +18,6 @@ namespace UnityEngine
         internal SceneSlot m_Scene;     // the scene (or asset store) of this object when it is a root
         internal bool m_Pending;        // created while lifecycle is deferred (scene build, Instantiate)
         internal bool m_Destroying;
-        string m_Tag = "Untagged";
 
         public GameObject(string name) : this(name, false) { }
 
@@ -38,9 +37,7 @@ namespace UnityEngine
 
         public int layer { get; set; }
 
-        public string tag { get { return m_Tag; } set { m_Tag = value; } }
-
-        public bool CompareTag(string tag) { return m_Tag == tag; }
+        public string tag { get; set; } = "Untagged";
 
         public bool activeSelf { get { return m_ActiveSelf; } }
 
@@ -165,8 +162,6 @@ namespace UnityEngine
             return all.Length > 0 ? all[0] : default(T);
         }
 
-        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-
         // Depth first, this object first; inactive objects (and their children) only when asked.
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
@@ -202,11 +197,6 @@ namespace UnityEngine
                     if (!c.m_Destroyed && c is T x) list.Add(x);
             }
             return list.ToArray();
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            SendMessage(methodName, null, options);
         }
 
         // Calls the named method (any visibility) on every component of this active object.

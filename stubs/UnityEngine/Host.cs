@@ -21,7 +21,7 @@ namespace UnityEngine
         // build creates the scene's objects; their Awake/OnEnable run after it returns.
         public static void RegisterScene(int buildIndex, string name, Action build)
         {
-            PlayerLoop.RegisterScene(buildIndex, name, build);
+            PlayerLoop.RegisterScene(buildIndex, build);
         }
 
         // Loads a registered scene at once, replacing the loaded ones (DontDestroyOnLoad objects stay).
@@ -66,7 +66,6 @@ namespace UnityEngine
         {
             PlayerLoop.Reset();
             Input.Reset();
-            Application.ResetSettings();
             QuitRequested = false;
             ScreenWidth = 1080;
             ScreenHeight = 1920;

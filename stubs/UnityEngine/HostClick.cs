@@ -14,8 +14,7 @@ namespace UnityEngine
                 if (t.name == objectName && t.gameObject.activeInHierarchy) target = t.gameObject;
             if (target == null || !CanvasGroup.Allows(target.transform, true)) return false;
 
-            Vector3 p = target.transform.position; // a screen-space canvas places UI in pixels
-            var data = new PointerEventData(EventSystem.current) { position = new Vector2(p.x, p.y) };
+            var data = new PointerEventData(EventSystem.current);
             ExecuteEvents.Execute(target, data, ExecuteEvents.pointerDownHandler);
             ExecuteEvents.Execute(target, data, ExecuteEvents.pointerUpHandler);
             ExecuteEvents.Execute(target, data, ExecuteEvents.pointerClickHandler);

@@ -32,7 +32,7 @@ namespace UnityEngine
         public static bool Button(Rect position, string text)
         {
             Drawn d = Record("button", position, text);
-            if (s_Click is Drawn c && c.Kind == d.Kind && c.Text == d.Text && c.Depth == d.Depth && SameRect(c.Rect, d.Rect))
+            if (s_Click is Drawn c && c.Equals(d)) // the same button as the one clicked in the last frame
             {
                 s_Click = null;
                 return true;
@@ -70,8 +70,6 @@ namespace UnityEngine
         }
 
         static bool Contains(Rect r, Vector2 p) => p.x >= r.x && p.x < r.x + r.width && p.y >= r.y && p.y < r.y + r.height;
-
-        static bool SameRect(Rect a, Rect b) => a.x == b.x && a.y == b.y && a.width == b.width && a.height == b.height;
     }
 
     public static class GUILayout
@@ -105,7 +103,7 @@ namespace UnityEngine
     {
         public int fontSize { get; set; } // 0 = the font's default size
         public TextAnchor alignment { get; set; }
-        public GUIStyleState normal { get; private set; } = new GUIStyleState();
+        public GUIStyleState normal { get; } = new GUIStyleState();
     }
 
     public sealed class GUISkin : Object
@@ -113,13 +111,11 @@ namespace UnityEngine
         public GUIStyle label { get; } = new GUIStyle();
         public GUIStyle button { get; } = new GUIStyle();
 
-        // Style names are matched without regard to case; an unknown name gives an empty style
-        // (Unity answers GUIStyle.none).
+        // Style names are matched without regard to case (the project asks only for "Label"); another
+        // name gives an empty style (Unity answers GUIStyle.none).
         public GUIStyle GetStyle(string styleName)
         {
-            if (string.Equals(styleName, "label", StringComparison.OrdinalIgnoreCase)) return label;
-            if (string.Equals(styleName, "button", StringComparison.OrdinalIgnoreCase)) return button;
-            return new GUIStyle();
+            return string.Equals(styleName, "label", StringComparison.OrdinalIgnoreCase) ? label : new GUIStyle();
         }
     }
 }

@@ -22,15 +22,13 @@ namespace UnityEngine
         });
 
         // Null gives "", and a value that is not an object (number, string, array, list) gives "{}".
-        public static string ToJson(object obj, bool prettyPrint = false)
+        public static string ToJson(object obj)
         {
             if (obj == null) return "";
             if (!UnityContractResolver.IsObjectType(obj.GetType())) return "{}";
             var sb = new StringBuilder();
             using (var w = new JsonTextWriter(new StringWriter(sb)))
             {
-                w.Formatting = prettyPrint ? Formatting.Indented : Formatting.None;
-                w.Indentation = 4;
                 UnityContractResolver.writing = true;
                 try { serializer.Serialize(w, obj); }
                 finally { UnityContractResolver.writing = false; }

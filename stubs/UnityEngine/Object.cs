@@ -47,9 +47,8 @@ namespace UnityEngine
             PlayerLoop.DestroyNow(obj);
         }
 
-        public static void DontDestroyOnLoad(Object target)
+        public static void DontDestroyOnLoad(GameObject go)
         {
-            GameObject go = target as GameObject ?? (target as Component)?.m_GameObject;
             if (go == null) return;
             if (go.m_Transform.m_Parent != null)
             {
@@ -59,10 +58,11 @@ namespace UnityEngine
             PlayerLoop.MarkDontDestroy(go);
         }
 
-        public static T Instantiate<T>(T original) where T : Object
+        // The project instantiates GameObjects only.
+        public static GameObject Instantiate(GameObject original)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
-            return (T)Cloner.Clone(original);
+            return Cloner.Clone(original);
         }
 
         public static T FindObjectOfType<T>() where T : Object
@@ -89,8 +89,6 @@ namespace UnityEngine
 
         public static bool operator !=(Object x, Object y) { return !(x == y); }
 
-        public static implicit operator bool(Object exists) { return !IsNull(exists); }
-
         public override bool Equals(object other)
         {
             if (other == null) return IsNull(this);
@@ -98,7 +96,5 @@ namespace UnityEngine
         }
 
         public override int GetHashCode() { return RuntimeHelpers.GetHashCode(this); }
-
-        public override string ToString() { return (name ?? "") + " (" + GetType().FullName + ")"; }
     }
 }

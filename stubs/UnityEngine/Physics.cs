@@ -24,53 +24,39 @@ namespace UnityEngine
 
         internal override Shape WorldShape()
         {
-            Transform t = transform;
-            Quaternion r = t.rotation;
-            Vector3 s = t.lossyScale;
-            var shape = new Shape { Center = t.position + PhysicsMath.Rot(r, PhysicsMath.Mul(s, center)), Axes = new Vector3[3], Half = new float[3] };
-            for (int i = 0; i < 3; i++)
+            Quaternion r = transform.rotation;
+            Vector3 s = transform.lossyScale;
+            var shape = new Shape
             {
-                shape.Axes[i] = PhysicsMath.Rot(r, PhysicsMath.Unit(i));
-                shape.Half[i] = Math.Abs(PhysicsMath.Get(s, i) * PhysicsMath.Get(size, i)) * 0.5f;
-            }
+                Center = transform.localToWorldMatrix.MultiplyPoint3x4(center),
+                Axes = new[] { r * Vector3.right, r * Vector3.up, r * Vector3.forward },
+                Half = new[] { Math.Abs(s.x * size.x) * 0.5f, Math.Abs(s.y * size.y) * 0.5f, Math.Abs(s.z * size.z) * 0.5f }
+            };
             Vector3 ext = default;
-            for (int j = 0; j < 3; j++)
-            {
-                float e = 0f;
-                for (int i = 0; i < 3; i++) e += Math.Abs(PhysicsMath.Get(shape.Axes[i], j)) * shape.Half[i];
-                ext = PhysicsMath.Set(ext, j, e);
-            }
+            for (int i = 0; i < 3; i++) ext += Shape.Abs(shape.Axes[i]) * shape.Half[i];
             shape.Min = shape.Center - ext;
             shape.Max = shape.Center + ext;
             return shape;
         }
     }
 
+    // Its height runs along the local Y axis (Unity's default direction).
     public class CapsuleCollider : Collider
     {
         public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
-        public int direction { get; set; } = 1; // 0 = X, 1 = Y, 2 = Z (local axis of the height)
 
-        // The height scales with the transform along `direction`, the radius with the larger of the
-        // two other scales; the segment is the height less the two end caps.
+        // The height scales with the transform's Y scale, the radius with the larger of the X and Z
+        // scales; the segment is the height less the two end caps.
         internal override Shape WorldShape()
         {
-            Transform t = transform;
-            Quaternion r = t.rotation;
-            Vector3 s = t.lossyScale;
-            int d = direction;
-            float radiusScale = Math.Max(Math.Abs(PhysicsMath.Get(s, (d + 1) % 3)), Math.Abs(PhysicsMath.Get(s, (d + 2) % 3)));
-            float rad = Math.Abs(radius) * radiusScale;
-            float halfSegment = Math.Max(0f, Math.Abs(height * PhysicsMath.Get(s, d)) * 0.5f - rad);
-            Vector3 c = t.position + PhysicsMath.Rot(r, PhysicsMath.Mul(s, center));
-            Vector3 axis = PhysicsMath.Rot(r, PhysicsMath.Unit(d));
-            var shape = new Shape { IsCapsule = true, Radius = rad, A = c - axis * halfSegment, B = c + axis * halfSegment };
-            Vector3 pad = new Vector3(rad, rad, rad);
-            shape.Min = PhysicsMath.Min(shape.A, shape.B) - pad;
-            shape.Max = PhysicsMath.Max(shape.A, shape.B) + pad;
-            return shape;
+            Vector3 s = transform.lossyScale;
+            float rad = Math.Abs(radius) * Math.Max(Math.Abs(s.x), Math.Abs(s.z));
+            float halfSegment = Math.Max(0f, Math.Abs(height * s.y) * 0.5f - rad);
+            Vector3 c = transform.localToWorldMatrix.MultiplyPoint3x4(center), axis = transform.rotation * Vector3.up;
+            Vector3 ext = Shape.Abs(axis) * halfSegment + new Vector3(rad, rad, rad);
+            return new Shape { IsCapsule = true, Radius = rad, A = c - axis * halfSegment, B = c + axis * halfSegment, Min = c - ext, Max = c + ext };
         }
     }
 
@@ -92,25 +78,17 @@ namespace UnityEngine
         public static bool Raycast(Ray ray, out RaycastHit hitInfo)
         {
             hitInfo = default(RaycastHit);
-            Vector3 o = ray.origin;
-            Vector3 d = PhysicsMath.Normalize(ray.direction);
-            if (PhysicsMath.Dot(d, d) == 0f) return false;
             float best = float.PositiveInfinity;
-            Collider bestCollider = null;
-            Vector3 bestNormal = default;
             foreach (Collider c in LiveColliders())
             {
                 if (((1 << c.gameObject.layer) & DefaultRaycastLayers) == 0) continue;
-                if (c.WorldShape().Raycast(o, d, out float dist, out Vector3 normal) && dist < best)
+                if (c.WorldShape().Raycast(ray.origin, ray.direction, out float dist) && dist < best)
                 {
                     best = dist;
-                    bestCollider = c;
-                    bestNormal = normal;
+                    hitInfo.m_Collider = c;
                 }
             }
-            if (bestCollider == null) return false;
-            hitInfo = new RaycastHit { point = o + d * best, normal = bestNormal, distance = best, collider = bestCollider };
-            return true;
+            return hitInfo.m_Collider != null;
         }
 
         static List<Collider> LiveColliders()
@@ -212,18 +190,18 @@ namespace UnityEngine
             foreach (Vector3 u in p.Axes)
                 foreach (Vector3 v in q.Axes)
                 {
-                    Vector3 c = PhysicsMath.Cross(u, v);
-                    if (PhysicsMath.Dot(c, c) > 1e-10f) axes.Add(c);
+                    Vector3 c = Vector3.Cross(u, v);
+                    if (Vector3.Dot(c, c) > 1e-10f) axes.Add(c);
                 }
             foreach (Vector3 l in axes)
             {
                 float rp = 0f, rq = 0f;
                 for (int i = 0; i < 3; i++)
                 {
-                    rp += p.Half[i] * Math.Abs(PhysicsMath.Dot(p.Axes[i], l));
-                    rq += q.Half[i] * Math.Abs(PhysicsMath.Dot(q.Axes[i], l));
+                    rp += p.Half[i] * Math.Abs(Vector3.Dot(p.Axes[i], l));
+                    rq += q.Half[i] * Math.Abs(Vector3.Dot(q.Axes[i], l));
                 }
-                if (Math.Abs(PhysicsMath.Dot(between, l)) > rp + rq + 1e-5f) return false;
+                if (Math.Abs(Vector3.Dot(between, l)) > rp + rq + 1e-5f) return false;
             }
             return true;
         }
@@ -234,24 +212,26 @@ namespace UnityEngine
             float sum = 0f;
             for (int i = 0; i < 3; i++)
             {
-                float excess = Math.Abs(PhysicsMath.Dot(rel, Axes[i])) - Half[i];
+                float excess = Math.Abs(Vector3.Dot(rel, Axes[i])) - Half[i];
                 if (excess > 0f) sum += excess * excess;
             }
             return (float)Math.Sqrt(sum);
         }
 
-        float SegmentDistance(Vector3 point) => PhysicsMath.Length(point - ClosestOnSegment(point));
+        float SegmentDistance(Vector3 point) => (point - ClosestOnSegment(point)).magnitude;
 
         Vector3 ClosestOnSegment(Vector3 point)
         {
             Vector3 ab = B - A;
-            float len2 = PhysicsMath.Dot(ab, ab);
+            float len2 = Vector3.Dot(ab, ab);
             if (len2 == 0f) return A;
-            float s = Math.Max(0f, Math.Min(1f, PhysicsMath.Dot(point - A, ab) / len2));
+            float s = Math.Max(0f, Math.Min(1f, Vector3.Dot(point - A, ab) / len2));
             return A + ab * s;
         }
 
         static Vector3 Lerp(Vector3 a, Vector3 b, float s) => a + (b - a) * s;
+
+        internal static Vector3 Abs(Vector3 v) => new Vector3(Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z));
 
         // Minimum of a convex function on [0, 1] (distance from a moving point to a convex shape).
         static float MinOnUnit(Func<float, float> f)
@@ -265,72 +245,61 @@ namespace UnityEngine
             return Math.Min(f((lo + hi) * 0.5f), Math.Min(f(0f), f(1f)));
         }
 
-        // Entry distance of a ray (unit direction) into the shape; false when missed or when the
-        // origin is inside.
-        public bool Raycast(Vector3 origin, Vector3 dir, out float distance, out Vector3 normal)
+        // Entry distance of a ray (unit direction; a zero one hits nothing) into the shape; false when
+        // missed or when the origin is inside.
+        public bool Raycast(Vector3 origin, Vector3 dir, out float distance)
         {
-            return IsCapsule ? RaycastCapsule(origin, dir, out distance, out normal) : RaycastBox(origin, dir, out distance, out normal);
+            return IsCapsule ? RaycastCapsule(origin, dir, out distance) : RaycastBox(origin, dir, out distance);
         }
 
-        bool RaycastBox(Vector3 origin, Vector3 dir, out float distance, out Vector3 normal)
+        bool RaycastBox(Vector3 origin, Vector3 dir, out float distance)
         {
             distance = 0f;
-            normal = default;
             Vector3 rel = origin - Center;
             float tMin = float.NegativeInfinity, tMax = float.PositiveInfinity;
-            int entryAxis = -1;
-            float entrySign = 0f;
             for (int i = 0; i < 3; i++)
             {
-                float o = PhysicsMath.Dot(rel, Axes[i]);
-                float d = PhysicsMath.Dot(dir, Axes[i]);
+                float o = Vector3.Dot(rel, Axes[i]);
+                float d = Vector3.Dot(dir, Axes[i]);
                 if (Math.Abs(d) < 1e-9f)
                 {
                     if (Math.Abs(o) > Half[i]) return false;
                     continue;
                 }
                 float t1 = (-Half[i] - o) / d, t2 = (Half[i] - o) / d;
-                float near = Math.Min(t1, t2), far = Math.Max(t1, t2);
-                if (near > tMin)
-                {
-                    tMin = near;
-                    entryAxis = i;
-                    entrySign = d > 0f ? -1f : 1f;
-                }
-                tMax = Math.Min(tMax, far);
+                tMin = Math.Max(tMin, Math.Min(t1, t2));
+                tMax = Math.Min(tMax, Math.Max(t1, t2));
                 if (tMax < tMin) return false;
             }
-            if (entryAxis < 0 || tMin < 0f) return false;
+            if (tMin < 0f) return false;
             distance = tMin;
-            normal = Axes[entryAxis] * entrySign;
             return true;
         }
 
-        bool RaycastCapsule(Vector3 origin, Vector3 dir, out float distance, out Vector3 normal)
+        bool RaycastCapsule(Vector3 origin, Vector3 dir, out float distance)
         {
             distance = 0f;
-            normal = default;
             if (SegmentDistance(origin) <= Radius) return false;
             float best = float.PositiveInfinity;
             Vector3 ab = B - A;
-            float len = PhysicsMath.Length(ab);
+            float len = ab.magnitude;
             if (len > 0f)
             {
                 // the side: |perpendicular part of (origin + t dir - A)| = Radius, hit between the ends
                 Vector3 u = ab * (1f / len);
                 Vector3 od = origin - A;
-                Vector3 dPerp = dir - u * PhysicsMath.Dot(dir, u);
-                Vector3 oPerp = od - u * PhysicsMath.Dot(od, u);
-                float a = PhysicsMath.Dot(dPerp, dPerp);
+                Vector3 dPerp = dir - u * Vector3.Dot(dir, u);
+                Vector3 oPerp = od - u * Vector3.Dot(od, u);
+                float a = Vector3.Dot(dPerp, dPerp);
                 if (a > 1e-12f)
                 {
-                    float b = 2f * PhysicsMath.Dot(oPerp, dPerp);
-                    float c = PhysicsMath.Dot(oPerp, oPerp) - Radius * Radius;
+                    float b = 2f * Vector3.Dot(oPerp, dPerp);
+                    float c = Vector3.Dot(oPerp, oPerp) - Radius * Radius;
                     float disc = b * b - 4f * a * c;
                     if (disc >= 0f)
                     {
                         float t = (-b - (float)Math.Sqrt(disc)) / (2f * a);
-                        float along = PhysicsMath.Dot(od + dir * t, u);
+                        float along = Vector3.Dot(od + dir * t, u);
                         if (t >= 0f && along >= 0f && along <= len) best = t;
                     }
                 }
@@ -338,8 +307,8 @@ namespace UnityEngine
             foreach (Vector3 end in new[] { A, B })
             {
                 Vector3 oc = origin - end;
-                float b = PhysicsMath.Dot(oc, dir);
-                float c = PhysicsMath.Dot(oc, oc) - Radius * Radius;
+                float b = Vector3.Dot(oc, dir);
+                float c = Vector3.Dot(oc, oc) - Radius * Radius;
                 float disc = b * b - c;
                 if (disc < 0f) continue;
                 float t = -b - (float)Math.Sqrt(disc);
@@ -347,47 +316,8 @@ namespace UnityEngine
             }
             if (float.IsPositiveInfinity(best)) return false;
             distance = best;
-            Vector3 point = origin + dir * best;
-            normal = PhysicsMath.Normalize(point - ClosestOnSegment(point));
             return true;
         }
     }
 
-    // Small vector helpers for the stand-in's geometry (physics and camera mapping).
-    internal static class PhysicsMath
-    {
-        public static float Get(Vector3 v, int i) => i == 0 ? v.x : i == 1 ? v.y : v.z;
-
-        public static Vector3 Set(Vector3 v, int i, float value)
-        {
-            if (i == 0) v.x = value; else if (i == 1) v.y = value; else v.z = value;
-            return v;
-        }
-
-        public static Vector3 Unit(int i) => Set(new Vector3(0f, 0f, 0f), i, 1f);
-        public static Vector3 Mul(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
-        public static Vector3 Min(Vector3 a, Vector3 b) => new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z));
-        public static Vector3 Max(Vector3 a, Vector3 b) => new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z));
-        public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
-        public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
-        public static float Length(Vector3 v) => (float)Math.Sqrt(Dot(v, v));
-
-        public static Vector3 Normalize(Vector3 v)
-        {
-            float len = Length(v);
-            return len > 1e-12f ? v * (1f / len) : new Vector3(0f, 0f, 0f);
-        }
-
-        // v rotated by q (q v q*).
-        public static Vector3 Rot(Quaternion q, Vector3 v) => Rotate(new Vector3(q.x, q.y, q.z), q.w, v);
-
-        // v rotated by the inverse of the unit quaternion q.
-        public static Vector3 InvRot(Quaternion q, Vector3 v) => Rotate(new Vector3(-q.x, -q.y, -q.z), q.w, v);
-
-        static Vector3 Rotate(Vector3 u, float w, Vector3 v)
-        {
-            Vector3 t = Cross(u, v) * 2f;
-            return v + t * w + Cross(u, t);
-        }
-    }
 }

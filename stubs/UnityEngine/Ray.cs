@@ -14,10 +14,8 @@ namespace UnityEngine
 
     public struct RaycastHit
     {
-        public Vector3 point { get; internal set; }
-        public Vector3 normal { get; internal set; }
-        public float distance { get; internal set; }
-        public Collider collider { get; internal set; }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
+        internal Collider m_Collider;
+
+        public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine's renderers, materials, textures, meshes and sprites: plain objects that keep their state; nothing is drawn.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -52,31 +51,15 @@ namespace UnityEngine
 
     public class TrailRenderer : Renderer { }
 
+    // Nothing is drawn, so no shader or property values are kept.
     public class Material : Object
     {
-        readonly Dictionary<string, object> m_Properties;
-        readonly Shader m_Shader;
+        public Material(Shader shader) { }
 
-        public Material(Shader shader)
-        {
-            m_Shader = shader;
-            m_Properties = new Dictionary<string, object>();
-        }
+        public Material(Material source) { name = source.name; }
 
-        // Copies the shader, the name and every property of the source.
-        public Material(Material source)
-        {
-            m_Shader = source.m_Shader;
-            m_Properties = new Dictionary<string, object>(source.m_Properties);
-            name = source.name;
-        }
-
-        public void SetColor(string name, Color value) => m_Properties[name] = value;
-        public void SetVector(string name, Vector4 value) => m_Properties[name] = value;
-
-        // Read side of the property store (what was set; default when never set).
-        public Color GetColor(string name) => m_Properties.TryGetValue(name, out object v) && v is Color c ? c : default(Color);
-        public Vector4 GetVector(string name) => m_Properties.TryGetValue(name, out object v) && v is Vector4 c ? c : default(Vector4);
+        public void SetColor(string name, Color value) { }
+        public void SetVector(string name, Vector4 value) { }
     }
 
     public sealed class Shader : Object
@@ -98,8 +81,6 @@ namespace UnityEngine
 
     public class RenderTexture : Texture
     {
-        bool m_Created;
-
         // The texture the GPU would draw into; kept, never read by the stand-in.
         public static RenderTexture active { get; set; }
 
@@ -111,11 +92,8 @@ namespace UnityEngine
 
         public bool autoGenerateMips { get; set; } = true;
 
-        public bool Create()
-        {
-            m_Created = true;
-            return m_Created;
-        }
+        // Nothing to allocate: creation always succeeds.
+        public bool Create() { return true; }
 
         // There are no pixels to discard.
         public void DiscardContents() { }

@@ -3,8 +3,8 @@ namespace UnityEngine
 {
     public static class Resources
     {
-        // The stand-in holds no unloadable assets, so the operation is done at once.
-        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
+        // The stand-in holds no unloadable assets, so there is nothing to do.
+        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
     }
 
     public class TextAsset : Object

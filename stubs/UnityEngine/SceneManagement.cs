@@ -1,9 +1,9 @@
 // Stand-in for UnityEngine.SceneManagement and AsyncOperation: scenes the host registers, loaded/unloaded by build index on the next frame.
 namespace UnityEngine
 {
+    // Nothing reads an operation's progress: it only stands for the queued work.
     public class AsyncOperation : YieldInstruction
     {
-        public bool isDone { get; internal set; }
     }
 }
 
@@ -11,13 +11,12 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode
     {
-        Single = 0,
         Additive = 1
     }
 
     public static class SceneManager
     {
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single)
+        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode)
         {
             if (!PlayerLoop.IsRegistered(sceneBuildIndex))
             {

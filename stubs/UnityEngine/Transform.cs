@@ -34,11 +34,7 @@ namespace UnityEngine
             set { m_LocalRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
+        public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 
         public Vector3 localEulerAngles
         {
@@ -82,7 +78,7 @@ namespace UnityEngine
             rotation = q * rotation;
         }
 
-        public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
+        public Transform parent { get { return m_Parent; } }
 
         public void SetParent(Transform parent) { SetParent(parent, true); }
 
@@ -98,7 +94,6 @@ namespace UnityEngine
             Quaternion wr = rotation;
             Vector3 ws = lossyScale;
             SceneSlot slot = m_GameObject.Slot;
-            PlayerLoop.SendToTree(m_GameObject, "OnBeforeTransformParentChanged");
 
             if (m_Parent != null) PlayerLoop.RemoveRef(m_Parent.m_Children, this);
             m_Parent = parent;
@@ -113,7 +108,6 @@ namespace UnityEngine
                 position = wp;
             }
 
-            PlayerLoop.SendToTree(m_GameObject, "OnTransformParentChanged");
             if (this is RectTransform rt) PlayerLoop.CheckRectSize(rt);
             PlayerLoop.ReconcileTree(m_GameObject);
         }
@@ -148,8 +142,6 @@ namespace UnityEngine
             return m_Children[index]; // out of range throws, as Unity does
         }
 
-        public int GetSiblingIndex() { return m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this); }
-
         public void SetSiblingIndex(int index)
         {
             if (m_Parent == null) return;
@@ -159,8 +151,6 @@ namespace UnityEngine
         }
 
         public void SetAsFirstSibling() { SetSiblingIndex(0); }
-
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
         public bool IsChildOf(Transform parent)
         {

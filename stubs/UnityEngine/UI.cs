@@ -8,31 +8,27 @@ namespace UnityEngine.UI
     [Serializable]
     public struct ColorBlock
     {
-        [SerializeField] Color m_HighlightedColor, m_PressedColor, m_DisabledColor;
-        [SerializeField] float m_FadeDuration;
-
-        public Color highlightedColor { get { return m_HighlightedColor; } set { m_HighlightedColor = value; } }
-        public Color pressedColor { get { return m_PressedColor; } set { m_PressedColor = value; } }
-        public Color disabledColor { get { return m_DisabledColor; } set { m_DisabledColor = value; } }
-        public float fadeDuration { get { return m_FadeDuration; } set { m_FadeDuration = value; } }
+        public Color highlightedColor { get; set; }
+        public Color pressedColor { get; set; }
+        public Color disabledColor { get; set; }
+        public float fadeDuration { get; set; }
     }
 
-    // A control with a pressed state; interactable when its own flag and the canvas groups above allow it.
+    // A control with a pressed state; interactable when the canvas groups above allow it (the project
+    // never sets a Selectable's own interactable flag).
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler
     {
         protected enum SelectionState { Normal = 0, Pressed = 2, Disabled = 4 }
 
-        [SerializeField] bool m_Interactable = true;
-        [SerializeField] ColorBlock m_Colors = new ColorBlock
+        bool m_PointerDown;
+
+        public ColorBlock colors { get; set; } = new ColorBlock
         {
             highlightedColor = new Color(0.96f, 0.96f, 0.96f, 1f),
             pressedColor = new Color(0.78f, 0.78f, 0.78f, 1f),
             disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f),
             fadeDuration = 0.1f
         };
-        bool m_PointerDown;
-
-        public ColorBlock colors { get { return m_Colors; } set { m_Colors = value; } }
 
         protected SelectionState currentSelectionState
         {
@@ -43,7 +39,7 @@ namespace UnityEngine.UI
             }
         }
 
-        public virtual bool IsInteractable() { return m_Interactable && CanvasGroup.Allows(transform, false); }
+        public virtual bool IsInteractable() { return CanvasGroup.Allows(transform, false); }
 
         // Where the control shows its state (tint, sprite swap); the stand-in draws nothing.
         protected virtual void DoStateTransition(SelectionState state, bool instant) { }
@@ -67,16 +63,14 @@ namespace UnityEngine.UI
     {
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
 
-        [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-
-        public ButtonClickedEvent onClick { get { return m_OnClick; } }
+        public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
 
         // A left click on an active, interactable button invokes onClick.
         public virtual void OnPointerClick(PointerEventData eventData)
         {
             if (eventData.button != PointerEventData.InputButton.Left) return;
             if (!IsActive() || !IsInteractable()) return;
-            m_OnClick.Invoke();
+            onClick.Invoke();
         }
     }
 
@@ -87,18 +81,13 @@ namespace UnityEngine.UI
     {
         [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
 
-        [SerializeField] RectTransform m_Content;
-        [SerializeField] RectTransform m_Viewport;
-        [SerializeField] bool m_Horizontal = true;
-        [SerializeField] bool m_Vertical = true;
-        [SerializeField] ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
         Rect m_PrevContent, m_PrevView;
 
-        public RectTransform content { get { return m_Content; } set { m_Content = value; } }
-        public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
-        public bool horizontal { get { return m_Horizontal; } set { m_Horizontal = value; } }
-        public bool vertical { get { return m_Vertical; } set { m_Vertical = value; } }
-        public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } }
+        public RectTransform content { get; set; }
+        public RectTransform viewport { get; set; }
+        public bool horizontal { get; set; } = true;
+        public bool vertical { get; set; } = true;
+        public ScrollRectEvent onValueChanged { get; } = new ScrollRectEvent();
 
         public Vector2 normalizedPosition
         {
@@ -112,7 +101,7 @@ namespace UnityEngine.UI
                 Bounds(out Rect c, out Rect v);
                 float dx = c.width > v.width ? v.x - value.x * (c.width - v.width) - c.x : 0f;
                 float dy = c.height > v.height ? v.y - value.y * (c.height - v.height) - c.y : 0f;
-                m_Content.anchoredPosition += new Vector2(dx, dy);
+                content.anchoredPosition += new Vector2(dx, dy);
             }
         }
 
@@ -127,23 +116,23 @@ namespace UnityEngine.UI
 
         // The content's and the viewport's rects (the scroll view's own without a viewport), placed by their
         // world positions (no rotation or scale).
-        void Bounds(out Rect content, out Rect view)
+        void Bounds(out Rect contentRect, out Rect viewRect)
         {
-            RectTransform viewRect = m_Viewport != null ? m_Viewport : (RectTransform)transform;
-            Vector3 d = m_Content.position - viewRect.position;
-            Rect r = m_Content.rect;
-            content = new Rect(d.x + r.x, d.y + r.y, r.width, r.height);
-            view = viewRect.rect;
+            RectTransform view = viewport != null ? viewport : (RectTransform)transform;
+            Vector3 d = content.position - view.position;
+            Rect r = content.rect;
+            contentRect = new Rect(d.x + r.x, d.y + r.y, r.width, r.height);
+            viewRect = view.rect;
         }
 
         protected virtual void LateUpdate()
         {
-            if (m_Content == null) return;
+            if (content == null) return;
             Bounds(out Rect c, out Rect v);
             if (c.Equals(m_PrevContent) && v.Equals(m_PrevView)) return;
             m_PrevContent = c;
             m_PrevView = v;
-            m_OnValueChanged.Invoke(normalizedPosition);
+            onValueChanged.Invoke(normalizedPosition);
         }
     }
 
@@ -151,22 +140,15 @@ namespace UnityEngine.UI
     [DisallowMultipleComponent]
     public abstract class LayoutGroup : UIBehaviour
     {
-        [SerializeField] RectOffset m_Padding = new RectOffset();
-        [SerializeField] TextAnchor m_ChildAlignment = TextAnchor.UpperLeft;
-
-        public RectOffset padding { get { return m_Padding; } set { m_Padding = value; } }
-        public TextAnchor childAlignment { get { return m_ChildAlignment; } set { m_ChildAlignment = value; } }
+        public RectOffset padding { get; set; } = new RectOffset();
+        public TextAnchor childAlignment { get; set; } = TextAnchor.UpperLeft;
     }
 
     public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
     {
-        [SerializeField] float m_Spacing;
-        [SerializeField] bool m_ChildForceExpandWidth = true;
-        [SerializeField] bool m_ChildForceExpandHeight = true;
-
-        public float spacing { get { return m_Spacing; } set { m_Spacing = value; } }
-        public bool childForceExpandWidth { get { return m_ChildForceExpandWidth; } set { m_ChildForceExpandWidth = value; } }
-        public bool childForceExpandHeight { get { return m_ChildForceExpandHeight; } set { m_ChildForceExpandHeight = value; } }
+        public float spacing { get; set; }
+        public bool childForceExpandWidth { get; set; } = true;
+        public bool childForceExpandHeight { get; set; } = true;
     }
 
     public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
@@ -178,17 +160,11 @@ namespace UnityEngine.UI
         public enum Axis { Horizontal = 0, Vertical = 1 }
         public enum Constraint { Flexible = 0, FixedColumnCount = 1, FixedRowCount = 2 }
 
-        [SerializeField] Vector2 m_CellSize = new Vector2(100f, 100f);
-        [SerializeField] Vector2 m_Spacing;
-        [SerializeField] Axis m_StartAxis = Axis.Horizontal;
-        [SerializeField] Constraint m_Constraint = Constraint.Flexible;
-        [SerializeField] int m_ConstraintCount = 2;
-
-        public Vector2 cellSize { get { return m_CellSize; } set { m_CellSize = value; } }
-        public Vector2 spacing { get { return m_Spacing; } set { m_Spacing = value; } }
-        public Axis startAxis { get { return m_StartAxis; } set { m_StartAxis = value; } }
-        public Constraint constraint { get { return m_Constraint; } set { m_Constraint = value; } }
-        public int constraintCount { get { return m_ConstraintCount; } set { m_ConstraintCount = value; } }
+        public Vector2 cellSize { get; set; } = new Vector2(100f, 100f);
+        public Vector2 spacing { get; set; }
+        public Axis startAxis { get; set; } = Axis.Horizontal;
+        public Constraint constraint { get; set; } = Constraint.Flexible;
+        public int constraintCount { get; set; } = 2;
     }
 
     // Marker interfaces of the layout system; the stand-in computes no layout, so it reads none of their members.

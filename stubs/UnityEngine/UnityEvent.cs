@@ -7,7 +7,6 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
     // Runtime listeners are not serialized: a copy made by Instantiate starts with none.
     // Invoke calls the listeners present when it starts, in the order they were added; an exception
@@ -44,13 +43,9 @@ namespace UnityEngine.Events
         public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> c in Calls.ToArray()) c(arg0, arg1); }
     }
 
+    // The project only derives an event type from it; no listener is added or invoked.
     [Serializable]
     public abstract class UnityEvent<T0, T1, T2>
     {
-        [NonSerialized] List<UnityAction<T0, T1, T2>> calls;
-        List<UnityAction<T0, T1, T2>> Calls { get { return calls ?? (calls = new List<UnityAction<T0, T1, T2>>()); } }
-
-        public void AddListener(UnityAction<T0, T1, T2> call) { Calls.Add(call); }
-        public void Invoke(T0 arg0, T1 arg1, T2 arg2) { foreach (UnityAction<T0, T1, T2> c in Calls.ToArray()) c(arg0, arg1, arg2); }
     }
 }

@@ -15,19 +15,7 @@ namespace UnityEngine
         static readonly Assembly s_EngineAssembly = typeof(Object).Assembly;
         static readonly Dictionary<Type, FieldInfo[]> s_Fields = new Dictionary<Type, FieldInfo[]>();
 
-        internal static Object Clone(Object original)
-        {
-            if (original is GameObject go) return CloneHierarchy(go, null);
-            if (original is Component c) return CloneHierarchy(c.m_GameObject, c);
-            // Any other object (material, text asset, ...): a copy of its serialized fields.
-            var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-            Object copy = (Object)CreateInstance(original.GetType());
-            CopyFields(original, copy, map, 0);
-            copy.name = original.name + "(Clone)";
-            return copy;
-        }
-
-        static Object CloneHierarchy(GameObject original, Component wanted)
+        internal static GameObject Clone(GameObject original)
         {
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             var pairs = new List<KeyValuePair<Component, Component>>();
@@ -47,7 +35,7 @@ namespace UnityEngine
                 foreach (var p in pairs) CopyFields(p.Key, p.Value, map, 0);
             }
             finally { PlayerLoop.EndDefer(); }
-            return wanted == null ? root : (Object)map[wanted];
+            return root;
         }
 
         static GameObject CloneObject(Transform src, Transform parent, Dictionary<object, object> map, List<KeyValuePair<Component, Component>> pairs)

@@ -25,11 +25,11 @@ namespace UnityEngine
             return found;
         }
 
-        // A lifecycle message with no argument; returns what the method returned (Start may be a coroutine).
-        internal static object Send(Component target, string name)
+        // A lifecycle message with no argument.
+        internal static void Send(Component target, string name)
         {
             MethodInfo m = Find(target.GetType(), name, 0);
-            return m == null ? null : Invoke(m, target, null);
+            if (m != null) Invoke(m, target, null);
         }
 
         internal static void Send(Component target, string name, object arg)
@@ -70,14 +70,10 @@ namespace UnityEngine
         }
 
         // Exceptions from game code are logged, as Unity does, so the frame goes on.
-        internal static object Invoke(MethodInfo m, object target, object[] args)
+        static void Invoke(MethodInfo m, object target, object[] args)
         {
-            try { return m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null); }
-            catch (Exception e)
-            {
-                Debug.LogException(e);
-                return null;
-            }
+            try { m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null); }
+            catch (Exception e) { Debug.LogException(e); }
         }
     }
 }

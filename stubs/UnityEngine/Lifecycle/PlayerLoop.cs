@@ -1,6 +1,5 @@
-// Stand-in for the Unity player loop: object registry, scenes, lifecycle messages (Awake..OnDestroy) and the frame order.
+// Stand-in for the Unity player loop: object registry, scenes, lifecycle messages (Awake..OnDisable) and the frame order.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -9,7 +8,6 @@ namespace UnityEngine
     internal sealed class SceneSlot
     {
         public int buildIndex;
-        public string name;
         public bool loaded;
         public bool dontDestroy;
     }
@@ -24,12 +22,12 @@ namespace UnityEngine
         static readonly List<Object> s_DestroyQueue = new List<Object>();
         static readonly HashSet<Object> s_DestroyQueued = new HashSet<Object>(ReferenceEqualityComparer.Instance);
 
-        static readonly Dictionary<int, KeyValuePair<string, Action>> s_Registered = new Dictionary<int, KeyValuePair<string, Action>>();
+        static readonly Dictionary<int, Action> s_Registered = new Dictionary<int, Action>();
         static readonly List<SceneSlot> s_Loaded = new List<SceneSlot>();
-        static readonly List<KeyValuePair<AsyncOperation, Action>> s_SceneOps = new List<KeyValuePair<AsyncOperation, Action>>();
-        internal static readonly SceneSlot s_AssetSlot = new SceneSlot { buildIndex = -1, name = "(assets)" };
+        static readonly List<Action> s_SceneOps = new List<Action>();
+        static readonly SceneSlot s_AssetSlot = new SceneSlot { buildIndex = -1 };
         static SceneSlot s_Active, s_Building, s_DontDestroy;
-        internal static int s_AssetDepth;
+        static int s_AssetDepth;
 
         static int s_DeferDepth;
         static List<GameObject> s_DeferredObjects;
@@ -141,7 +139,7 @@ namespace UnityEngine
                 Messages.Send(b, "OnDisable");
             }
             // Coroutines stop when their object is deactivated, not when the behaviour is disabled.
-            if (!active && b is MonoBehaviour mb && mb.m_Coroutines.Count > 0) CoroutineRunner.StopAll(mb);
+            if (!active && b is MonoBehaviour mb) CoroutineRunner.StopAll(mb);
         }
 
         internal static void ReconcileTree(GameObject go)
@@ -159,29 +157,17 @@ namespace UnityEngine
             foreach (Transform child in t.m_Children) CollectTree(child, into);
         }
 
-        // A message to the awoken behaviours of the live, active objects of a hierarchy.
-        internal static void SendToTree(GameObject go, string message)
-        {
-            var objects = new List<GameObject>();
-            CollectTree(go.m_Transform, objects);
-            foreach (GameObject g in objects)
-                SendToObject(g, message);
-        }
-
-        static void SendToObject(GameObject g, string message)
-        {
-            if (g.m_Destroyed || !IsLive(g) || !g.activeInHierarchy) return;
-            foreach (Component c in g.m_Components.ToArray())
-                if (c is Behaviour b && b.m_Awoken && !b.m_Destroyed) Messages.Send(b, message);
-        }
-
-        // OnRectTransformDimensionsChange for a rect whose size changed, then for its children.
+        // OnRectTransformDimensionsChange (to the awoken behaviours of a live, active object) for a rect
+        // whose size changed, then for its children.
         internal static void CheckRectSize(RectTransform rt)
         {
             Vector2 size = rt.Size();
             if (Math.Abs(size.x - rt.m_LastSize.x) < 1e-4f && Math.Abs(size.y - rt.m_LastSize.y) < 1e-4f) return;
             rt.m_LastSize = size;
-            SendToObject(rt.m_GameObject, "OnRectTransformDimensionsChange");
+            GameObject g = rt.m_GameObject;
+            if (!g.m_Destroyed && IsLive(g) && g.activeInHierarchy)
+                foreach (Component c in g.m_Components.ToArray())
+                    if (c is Behaviour b && b.m_Awoken && !b.m_Destroyed) Messages.Send(b, "OnRectTransformDimensionsChange");
             foreach (Transform child in rt.m_Children.ToArray())
                 if (child is RectTransform crt) CheckRectSize(crt);
         }
@@ -222,7 +208,8 @@ namespace UnityEngine
             else obj.m_Destroyed = true;
         }
 
-        // OnDisable (where enabled) then OnDestroy (where awoken) over the hierarchy, then it is gone.
+        // OnDisable (where enabled) over the hierarchy, then it is gone. (No script declares OnDestroy,
+        // so it is not sent.)
         static void DestroyGameObject(GameObject go)
         {
             if (go.m_Destroyed || go.m_Destroying) return;
@@ -232,9 +219,6 @@ namespace UnityEngine
             foreach (GameObject g in objects)
                 foreach (Component c in g.m_Components.ToArray())
                     if (c is Behaviour b) Disable(b);
-            foreach (GameObject g in objects)
-                foreach (Component c in g.m_Components.ToArray())
-                    if (c is Behaviour b && b.m_Awoken && !b.m_Destroyed) Messages.Send(b, "OnDestroy");
             Transform parent = go.m_Transform.m_Parent;
             if (parent != null) RemoveRef(parent.m_Children, go.m_Transform);
             foreach (GameObject g in objects)
@@ -262,11 +246,7 @@ namespace UnityEngine
                 Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
                 return;
             }
-            if (c is Behaviour b)
-            {
-                Disable(b);
-                if (b.m_Awoken) Messages.Send(b, "OnDestroy");
-            }
+            if (c is Behaviour b) Disable(b);
             RemoveRef(c.m_GameObject.m_Components, c);
             c.m_Destroyed = true;
         }
@@ -287,7 +267,7 @@ namespace UnityEngine
             if (!IsLive(go)) return;
             if (s_DontDestroy == null)
             {
-                s_DontDestroy = new SceneSlot { buildIndex = -1, name = "DontDestroyOnLoad", loaded = true, dontDestroy = true };
+                s_DontDestroy = new SceneSlot { buildIndex = -1, loaded = true, dontDestroy = true };
                 s_Loaded.Add(s_DontDestroy);
             }
             go.m_Scene = s_DontDestroy;
@@ -302,23 +282,20 @@ namespace UnityEngine
             if (s_Building != null) return s_Building;
             if (s_Active == null || !s_Active.loaded)
             {
-                s_Active = new SceneSlot { buildIndex = -1, name = "Untitled", loaded = true };
+                s_Active = new SceneSlot { buildIndex = -1, loaded = true };
                 s_Loaded.Add(s_Active);
             }
             return s_Active;
         }
 
-        internal static void RegisterScene(int buildIndex, string name, Action build)
-        {
-            s_Registered[buildIndex] = new KeyValuePair<string, Action>(name, build);
-        }
+        internal static void RegisterScene(int buildIndex, Action build) { s_Registered[buildIndex] = build; }
 
         internal static bool IsRegistered(int buildIndex) { return s_Registered.ContainsKey(buildIndex); }
 
         internal static void LoadSceneNow(int buildIndex, bool additive)
         {
-            KeyValuePair<string, Action> entry;
-            if (!s_Registered.TryGetValue(buildIndex, out entry))
+            Action build;
+            if (!s_Registered.TryGetValue(buildIndex, out build))
             {
                 Debug.LogError("Scene with build index " + buildIndex + " couldn't be loaded because it has not been added to the build settings.");
                 return;
@@ -329,14 +306,14 @@ namespace UnityEngine
                     if (!s.dontDestroy) UnloadNow(s);
                 s_LevelLoadTime = Now;
             }
-            var slot = new SceneSlot { buildIndex = buildIndex, name = entry.Key, loaded = true };
+            var slot = new SceneSlot { buildIndex = buildIndex, loaded = true };
             s_Loaded.Add(slot);
             SceneSlot prevBuilding = s_Building;
             s_Building = slot;
             BeginDefer();
             try
             {
-                try { entry.Value?.Invoke(); }
+                try { build?.Invoke(); }
                 catch (Exception e) { Debug.LogException(e); }
                 finally { s_Building = prevBuilding; }
                 s_Active = slot;
@@ -370,20 +347,18 @@ namespace UnityEngine
         // Scene loads and unloads asked for in a frame complete at the start of the next one.
         internal static AsyncOperation QueueSceneOp(Action work)
         {
-            var op = new AsyncOperation();
-            s_SceneOps.Add(new KeyValuePair<AsyncOperation, Action>(op, work));
-            return op;
+            s_SceneOps.Add(work);
+            return new AsyncOperation();
         }
 
         static void RunSceneOps()
         {
-            var ops = s_SceneOps.ToArray();
+            Action[] ops = s_SceneOps.ToArray();
             s_SceneOps.Clear();
-            foreach (var op in ops)
+            foreach (Action op in ops)
             {
-                try { op.Value(); }
+                try { op(); }
                 catch (Exception e) { Debug.LogException(e); }
-                op.Key.isDone = true;
             }
         }
 
@@ -434,8 +409,7 @@ namespace UnityEngine
                 {
                     if (b.m_Destroyed || !b.m_EnabledState || b.m_Started) continue;
                     b.m_Started = true;
-                    if (Messages.Send(b, "Start") is IEnumerator routine && b is MonoBehaviour mb)
-                        mb.StartCoroutine(routine);
+                    Messages.Send(b, "Start");
                 }
             }
         }

@@ -140,10 +140,25 @@ public class UiLibraryTests : StandInTest
         Assert.False(ui.LoadingBarShown);
         Assert.Equal(2, canceled);
 
-        UIManager.SetLoadingBar(true);
-        UIManager.SetLoadingBar(false);
+        for (int i = 0; i < 3; i++)
+        {
+            UIManager.SetLoadingBar(true);
+            UIManager.SetLoadingBar(false);
+        }
         Assert.False(ui.LoadingBarShown);
         Assert.Equal(2, canceled);
+
+        ui.SetDisable();                            // the bar stays usable while the manager is disabled
+        UIManager.SetLoadingBar(true, 1f);          // its sixth show
+        Host.Run(1.1f);
+        Assert.True(Host.Click(bar.name));
+        Assert.False(ui.LoadingBarShown);
+        Assert.Equal(3, canceled);                  // one tap cancels once
+        ui.ShowLoadingBar(8f, true);
+        Host.PressKey(KeyCode.Escape);
+        Host.Step();
+        Assert.False(ui.LoadingBarShown);
+        Assert.Equal(4, canceled);
         Assert.Empty(Errors);
     }
 
@@ -345,6 +360,16 @@ public class UiLibraryTests : StandInTest
         list.AllowMultipleSelection = false;
         Assert.Equal(5, list.SelectedIndex);
         Assert.Equal(new[] { 1, 3, 0, 0, 0, 0, 5 }, changes);   // the lowest selected index each time
+
+        list.AllowMultipleSelection = true;
+        for (int i = 0; i < 3; i++) list.AddItem("More" + i);
+        list.DeselectItem(5);
+        list.SelectItem(2);
+        list.SelectItem(7);
+        list.RemoveItem(4);                                     // only the selections after it shift
+        Assert.Equal(new[] { 2, 6 }, list.SelectedIndices);
+        list.RemoveItem(2);                                     // a selected entry leaves the selection
+        Assert.Equal(new[] { 5 }, list.SelectedIndices);
         Assert.Empty(Errors);
     }
 

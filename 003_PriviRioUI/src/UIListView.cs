@@ -625,7 +625,6 @@ namespace PriviRio.UI
                     if (value.index <= selects[selects.Count - 1])
                     {
                         int selIdx = 0;
-                        if (selects.IndexOf(value.index) != -1)
                         {
                             for (int i = 0; i < selects.Count; i++)
                             {

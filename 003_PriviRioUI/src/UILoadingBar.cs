@@ -45,7 +45,8 @@ namespace PriviRio.UI
 			
 			_beginTime = Time.time;
 			_cancelled = false;
-			// Each OnLoad adds another listener, so repeated loads on one instance add it again.
+			// The cached bar is loaded again on each show; the listener is kept on the button once.
+			GetComponent<UIButton>().onClick.RemoveListener(OnBtnCloseClick);
 			GetComponent<UIButton>().onClick.AddListener(OnBtnCloseClick);
         }
 

@@ -737,7 +737,7 @@ namespace PriviRio.UI
         public void ShowLoadingBar(float cancelTime = 8, bool allowAndroidBackCancelDirectly = false)
         {
             loadingBar = AddViewToLayer<UILoadingBar>(GetLayer(LayerName.Popup), LOADINGBAR_TMPL_NAME, LOADINGBAR_TMPL_NAME, 1f);
-            loadingBar.ignoreParentInteractable = true;
+            loadingBar.SetIgnoreParentInteractable(true);
             _popupSorter.RegisterChild(loadingBar.rectTransform, PopupSortingLayer.Loading, 0);
             _popupSorter.Sort();
 

@@ -197,24 +197,31 @@ public class GameTests : StandInTest
     }
 
     [Fact]
-    public void G6_WinUI_Next_starts_the_next_round_Quit_closes()
+    public void G6_WinUI_Next_and_Quit_go_on_to_the_next_round()
     {
-        var commands = new List<string> { "wait 5", "click BtnStart", "wait 1" };
-        for (int round = 0; round < 2; round++)
+        StartGame();
+        Host.Run(5);
+        Assert.True(Host.Click("BtnStart"));
+        Host.Run(1);
+        for (int round = 1; round <= 2; round++)
         {
-            for (int i = 0; i < 5; i++) commands.AddRange(new[] { "click BtnNext", "wait 4" });   // GameIngView's debug win
-            commands.Add("show");
-            commands.AddRange(new[] { round == 0 ? "click BtnNext" : "click BtnQuit", "wait 5", "show" });
+            // GameIngView's debug win, each once the level before has started.
+            for (int i = 0; i < 5; i++) { Assert.True(Host.Click("BtnNext")); Host.Run(7); }
+            Assert.Contains("[WinUI]\n  TextLevelNow: " + round + "\n  TextLevelNext: " + (round + 1) + "\n  TextRoundLevel: 0\n  buttons: BtnNext BtnQuit", ScreenPrinter.Print());   // no Get
+            Assert.True(Host.Click(round == 1 ? "BtnNext" : "BtnQuit"));
+            Host.Run(5);
+            string next = ScreenPrinter.Print();
+            Assert.Contains("windows: -", next);
+            Assert.Contains("TextLevelNow: " + (round + 1) + "\n  TextLevelNext: " + (round + 2) + "\n  TextRoundLevel: 0", next);
         }
-        List<string> shows = Shows(Play(commands.ToArray()));
-        Assert.Contains("windows: WinUI", shows[0]);
-        Assert.Contains("[WinUI]\n  TextLevelNow: 1\n  TextLevelNext: 2\n  TextRoundLevel: 0\n  buttons: BtnNext BtnQuit", shows[0]);   // no Get
-        Assert.Contains("windows: -", shows[1]);
-        Assert.Contains("TextLevelNow: 2\n  TextLevelNext: 3\n  TextRoundLevel: 0", shows[1]);
-        Assert.Contains("TextLevelNow: 2\n  TextLevelNext: 3\n  TextRoundLevel: 0\n  buttons: BtnNext BtnQuit", shows[2]);
-        Assert.Contains("windows: -", shows[3]);
-        Assert.DoesNotContain("[WinUI]", shows[3]);
         Assert.Equal(3, Saved().level);
+        // The next round's first level plays: a tap while the far end is over a tile swaps onto it and cuts there.
+        PlayerControll bar = GameIngPresenters.playerControll;
+        Assert.True(RunUntil(() => GameIngUtils.bCanClick && GameIngUtils.isOutView(bar.transform_end), 3));
+        int grass = GameIngUtils.grassCnt;
+        Assert.True(Host.Click("TapArea"));
+        Assert.True(RunUntil(() => GameIngUtils.grassCnt < grass, 1));
+        Assert.DoesNotContain("FailedUI", ScreenPrinter.Print());
     }
 
     [Fact]

@@ -104,6 +104,7 @@ public class WinWindow : WindowView
     void OnBtnQuitClick()
     {
         CloseClick();
+        GameIngPresenters.ShowWinDH();
     }
 
     void CloseClick()

@@ -41,7 +41,7 @@ public class GameTests : StandInTest
         GameIngUtils.isStop = GameIngUtils.bGameOver = GameIngUtils.bOverChapter = GameIngUtils.isPlaying = GameIngUtils.nextClick_creteSpeed = false;
         GameIngUtils.ienable = 1;
         GameIngUtils.chapterScore = GameIngUtils.iRebirthNum = 0;
-        DynamiPointUtils.iDynamiPointId = 0;
+        DynamiPointUtils.iDynamiPointId = DynamiPointUtils.iNoneOpenAdsCnt = 0;
         AdsManager.callback_ads.Clear();
         Logs.Clear();
         SceneBuilder.Register();
@@ -316,29 +316,24 @@ public class GameTests : StandInTest
     }
 
     [Fact]
-    public void G11_Rounds_take_two_small_two_medium_one_large_avoiding_the_last_rounds()
+    public void G11_Rounds_take_two_small_two_medium_one_large_none_from_the_two_rounds_before()
     {
         StartGame();
         List<string>[] pools = Enumerable.Range(1, 3).Select(n => JsonUtility.FromJson<MapJson>(
             File.ReadAllText(Path.Combine(SceneBuilder.DataFolder(), "mapdata_" + n + ".json"))).MapData.Select(m => m.map).ToList()).ToArray();
         var rounds = new List<List<string>>();
-        for (int i = 0; i < 30; i++)
+        for (int i = 0; i < 12; i++)
         {
-            DynamiPointUtils.UpdateMapList();
             List<string> round = DynamiPointUtils.mapDatas_now.Select(m => m.map).ToList();
             int[] takes = { 2, 2, 1 };
             for (int p = 0, at = 0; p < 3; at += takes[p], p++)
             {
                 List<string> picked = round.Skip(at).Take(takes[p]).ToList();
                 Assert.True(picked.All(pools[p].Contains) && picked.Distinct().Count() == takes[p]);
-                // Maps of the two rounds before are left out while more than two others remain.
-                if (rounds.Count >= 2)
-                {
-                    List<string> left = pools[p].Except(rounds[rounds.Count - 1].Concat(rounds[rounds.Count - 2])).ToList();
-                    if (left.Count > 2) Assert.True(picked.All(left.Contains));
-                }
             }
+            Assert.Empty(round.Intersect(rounds.Skip(rounds.Count - 2).SelectMany(r => r)));
             rounds.Add(round);
+            for (int level = 0; level < 5; level++) DynamiPointUtils.isEndLv(out _, out _);   // the round's five levels won; the last ends it
         }
     }
 

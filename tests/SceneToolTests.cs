@@ -99,9 +99,10 @@ public class SceneToolTests : StandInTest
         Assert.True(Host.Click("BtnNext"));
         AssertTiles(board, Levels(2)[2].map);
         Assert.Equal("3", now.text);
-        for (int i = 0; i < 3; i++) Host.Click("BtnNext");
-        AssertTiles(board, Levels(2)[4].map);
-        Assert.Equal("5", now.text);
+        List<MapData> medium = Levels(2);
+        for (int i = 0; i < medium.Count; i++) Host.Click("BtnNext");
+        AssertTiles(board, medium[medium.Count - 1].map);
+        Assert.Equal(medium.Count.ToString(), now.text);
     }
 
     [Fact]

@@ -171,6 +171,20 @@ public class GameTests : StandInTest
         Assert.Null(Active("FeverPip1"));
         Host.Run(1.2f);
         Assert.Equal(160f, BarLength);                             // a withering resets the bar
+
+        int runs = 0;                                              // a timed callback that adds itself again runs again
+        System.Action again = null;
+        again = () => { if (++runs < 3) TimerEventManager.I.AddEvent(0.5f, again); };
+        TimerEventManager.I.AddEvent(0.5f, again);
+        Transform parent = new GameObject("Tile").transform, seed = new GameObject("Seed", typeof(MoveTo)).transform;
+        parent.position = new Vector3(44, 0, 0);                   // a seed under a moved tile flies to the world point given
+        seed.SetParent(parent, false);
+        seed.GetComponent<MoveTo>().MoveTodh(new Vector3(88, 44, 0));
+        Host.Run(2f);
+        Assert.Equal(3, runs);
+        Assert.True((seed.position - new Vector3(88, 44, 0)).magnitude < 0.01f, seed.position.ToString());
+        // Each tile has a grass two places on, the last two wrapping round.
+        Assert.All(UnityEngine.Object.FindObjectsOfType<Grass>(), g => Assert.NotNull(GameIngUtils.getGrassByNear(g)));
     }
 
     [Fact]
@@ -181,6 +195,11 @@ public class GameTests : StandInTest
         // A medium map with a stone beside the centre, loaded as MainUIWindow's debug Next loads one.
         GameIngView.I.InitMap(DynamiPointUtils.getMapdata(1, 3));
         Host.Run(4);
+        int score = GameIngView.I.Score;
+        GameIngPresenters.UpadteScore(10);                         // two additions in one frame both count
+        GameIngPresenters.UpadteScore(40);
+        Host.Step(2);
+        Assert.Equal(score + 50, GameIngView.I.Score);
         Assert.True(Host.Click("BtnStart"));
         GameIngView.I.RemoveAddEvent();                            // no seed timer: a fever would break it at once
         var models = new List<string>();

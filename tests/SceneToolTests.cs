@@ -118,6 +118,8 @@ public class SceneToolTests : StandInTest
         });
         test.InitMap(Levels(2)[0]);
         AssertTiles(board, Levels(2)[0].map);
+        // The last "_" cell (row 5, column 5) is the centre: the stone at row 0, column 2 lies 5 rows and 3 columns off.
+        Assert.Equal(new Vector3(-220, -132, 0), Children(board).Single(t => t.name.StartsWith("Stone")).localPosition);
 
         var logs = new List<string>();
         Application.LogCallback onLog = (text, stack, type) => logs.Add(text);

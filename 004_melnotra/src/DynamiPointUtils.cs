@@ -246,13 +246,13 @@ public static class DynamiPointUtils
         {
             
             case 2:
-                map = _mapCollector_d[level - 1].mapData;
+                map = mapCollector_d[level - 1].mapData;
                 break;
             case 1:
-                map = _mapCollector_m[level - 1].mapData;
+                map = mapCollector_m[level - 1].mapData;
                 break;
             case 0:
-                map = _mapCollector_s[level - 1].mapData;
+                map = mapCollector_s[level - 1].mapData;
                 break;
         }
         return map;

@@ -57,7 +57,7 @@ public class FailedWindow : MenuWindow
             }
         }
         
-        InvokeTime();
+        InvokeRepeating(nameof(InvokeTime), 0f, 1f);
         transform_anima.DOScale(1, .8f);
     }
 
@@ -76,8 +76,8 @@ public class FailedWindow : MenuWindow
     }
 
     /// <summary>
-    /// Shows the revive button only once a reward ad is available. CancelInvoke and OnDisable stop
-    /// any scheduled repeats.
+    /// Repeats every second until a reward ad is available, then shows the revive button and stops;
+    /// OnDisable stops the repeats with the window.
     /// </summary>
     private void InvokeTime()
     {

@@ -122,8 +122,10 @@ public static class GameIngPresenters
     /// <param name="_add"></param>
     public static void UpadteScore(int _add)
     {
-        // The target is computed from the current score and then tweened, so two quick calls each
-        // start from the score shown at that moment.
+        // A running score tween is completed first, so the target is computed from the score that
+        // includes every earlier addition.
+        if (null != tween_score)
+            tween_score.Kill(true);
         int _origin = ingView.Score;
 
         // Doubling here and in CreateAddLbl is separate: the label and the score are each doubled
@@ -134,12 +136,13 @@ public static class GameIngPresenters
         _origin += _add;
         GameIngUtils.chapterScore += _add;
 
-        DOTween.To(() => ingView.Score
+        tween_score = DOTween.To(() => ingView.Score
         , (v) =>
         {
             ingView.Score = (int)v;
-        }, _origin, 0.01f);
+        }, _origin, 0.01f).OnComplete(() => tween_score = null);
     }
+    private static Tween tween_score = null;
     #endregion
 
     /// <summary>
@@ -323,7 +326,7 @@ public static class GameIngPresenters
         MoveTo _Tmp = obj.GetComponent<MoveTo>();
         _Tmp.transform.GetComponentInChildren<Animator>().SetBool("move", true);
         _Tmp.transform.SetParent(tf_end.transform, true);
-         _Tmp.MoveTodh(Vector3.zero, false, () =>
+         _Tmp.MoveTodh(Vector3.zero, true, () =>
          {
              GameObject.Destroy(obj);
              tf_end.propType = PropType.Floor;

@@ -59,12 +59,12 @@ public static class GameIngUtils
 
     /// <summary>
     /// Returns the grass two slots after the given one in layout order. An unknown grass counts as
-    /// index 0, and the last two entries overflow the list.
+    /// index 0, and the last two entries wrap to the start of the list.
     /// </summary>
     public static Grass getGrassByNear(Grass grass)
     {
         var a = getGrassInt(grass);
-        a += 2;
+        a = (a + 2) % grass_lit.Count;
         return grass_lit[a];
     }
 

@@ -740,7 +740,7 @@ public class GameIngView : ScreenView
     }
 
     /// <summary>
-    /// Pans the board so the target lands on v3StartPos. Any running pan is paused first, so the
+    /// Pans the board so the target lands on v3StartPos. Any running pan is killed first, so the
     /// latest call always wins.
     /// </summary>
     public void UpdateCentralAxis(Transform vector3 ,float speed = 0.05f , System.Action action = null)
@@ -753,7 +753,7 @@ public class GameIngView : ScreenView
 
         if (null != tween_move_pos)
         {
-            tween_move_pos.Pause();
+            tween_move_pos.Kill();
         }
         var _v3end = _off + m_tfCentralAxis.position;
         vector3_posend = _v3end;
@@ -782,7 +782,7 @@ public class GameIngView : ScreenView
 
         if (null != tween_move_pos)
         {
-            tween_move_pos.Pause();
+            tween_move_pos.Kill();
         }
         var _v3end = _off + m_tfCentralAxis.position;
         vector3_posend = _v3end;

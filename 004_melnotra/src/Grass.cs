@@ -172,6 +172,7 @@ public class Grass : MonoBehaviour
                 if(null!=tween_stone)
                 {
                     bCanClick = true;
+                    tween_stone.Kill();
                     tween_stone = null;
                     GameIngUtils.iplayer_speed = GameIngUtils.player_speed;
                 }

@@ -63,6 +63,7 @@ public class MapTestScreen : MonoBehaviour
                 }
                 data = map_normal.MapData[levelIndex];
                 InitMap(data);
+                m_textLv_now.text = (levelIndex + 1) + "";
             }
             
         });

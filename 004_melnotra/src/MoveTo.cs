@@ -6,8 +6,8 @@ public class MoveTo : MonoBehaviour
 {
 
     /// <summary>
-    /// Moves linearly for 33/18 s (about 1.83 s) and then calls action. Both branches use the local
-    /// position.
+    /// Moves linearly for 33/18 s (about 1.83 s) and then calls action. isLocal picks the local or
+    /// the world position.
     /// </summary>
     public void MoveTodh(Vector3 _vEnd, bool isLocal = false, Action action = null)
     {
@@ -23,7 +23,7 @@ public class MoveTo : MonoBehaviour
         }
         else
         {
-            transform.DOLocalMove(_vEnd, 33f / 18f).SetEase(Ease.Linear).OnComplete(() =>
+            transform.DOMove(_vEnd, 33f / 18f).SetEase(Ease.Linear).OnComplete(() =>
             {
                 if (action != null)
                 {

@@ -140,8 +140,8 @@ public class Test : MonoBehaviour
 
     }
   /// <summary>
-  /// The offset uses the stored position directly against the centre's text column. With ibase 5
-  /// and i 7: x = (1 - cx) * 44, y = -(2 - cy) * 44.
+  /// Rows are stored reversed, so the centre's text column is turned into its stored one. With
+  /// ibase 5 and i 7: x = (1 - cx) * 44, y = -(2 - (4 - cy)) * 44.
   /// </summary>
   private void InitMapPos(int _id, int _base, GameObject obj, int _icenter_x ,int _icenter_y)
     {
@@ -152,7 +152,7 @@ public class Test : MonoBehaviour
 
 
               TFpos.x = (_id / _base - _icenter_x) * 44;
-        TFpos.y = -(_id % _base - _icenter_y) * 44;
+        TFpos.y = -(_id % _base - (_base - _icenter_y - 1)) * 44;
        
 
         obj.transform.localPosition = TFpos;

@@ -95,7 +95,8 @@ public class TimerEventManager : MonoBehaviour
     }
     /// <summary>
     /// Invokes the action on the frame its time reaches 0 or below; it is removed on the next
-    /// frame. A time of 0 or below when added means it is removed without ever running.
+    /// frame unless the action added itself again. A time of 0 or below when added means it is
+    /// removed without ever running.
     /// </summary>
     bool TimeMinus(float timer, System.Action action)
     {
@@ -103,11 +104,11 @@ public class TimerEventManager : MonoBehaviour
         if (value > 0)
         {
             value -= Time.deltaTime;
+            _eventAction[action] = value;
             if (value <= 0)
             {
                 action?.Invoke();
             }
-            _eventAction[action] = value;
             return false;
         }
         else

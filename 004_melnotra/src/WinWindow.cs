@@ -34,7 +34,7 @@ public class WinWindow : WindowView
             levelView.gameObject.SetActive(true);
             levelView.ShowLevel(UserInfoUtils.userLevel, GameIngUtils.bOverChapter);
         }
-        InvokeTime();
+        InvokeRepeating("InvokeTime", 0f, 1f);
     }
 
     bool bHaveAds()
@@ -53,8 +53,8 @@ public class WinWindow : WindowView
     }
 
     /// <summary>
-    /// If no ad is ready the button stays hidden. CancelInvoke only stops calls scheduled through
-    /// Invoke.
+    /// Repeats every second while no ad is ready, the button staying hidden; OnDisable stops the
+    /// repeats with the window.
     /// </summary>
     void InvokeTime()
     {
@@ -82,7 +82,7 @@ public class WinWindow : WindowView
                 int iCount = 0;
 
                 iCount = DataStatisticsManager.RwdBreaksTimeCnt ();
-                if (iCount <= 0)
+                if (iCount > 0)
                 {
                     AdsStrategyManager.m_iFreeToWatchInterAds = iCount;
                 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Component, Behaviour and MonoBehaviour: access to the owning GameObject, enabled state and coroutines.
+// Stand-in for UnityEngine's Component, Behaviour and MonoBehaviour: access to the owning GameObject, enabled state, coroutines and invokes.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -83,7 +83,23 @@ namespace UnityEngine
 
         public void StopAllCoroutines() { CoroutineRunner.StopAll(this); }
 
-        // Nothing schedules Invoke/InvokeRepeating calls in the stand-in, so there is never one to cancel.
-        public void CancelInvoke(string methodName) { }
+        // Calls methodName after time seconds, then every repeatRate seconds, until CancelInvoke; the calls
+        // run on the coroutine scheduler, so they also stop with the object.
+        public void InvokeRepeating(string methodName, float time, float repeatRate)
+        {
+            CoroutineRunner.Start(this, Repeat(methodName, time, repeatRate)).m_Invoke = methodName;
+        }
+
+        IEnumerator Repeat(string methodName, float time, float repeatRate)
+        {
+            yield return new WaitForSeconds(time);
+            while (true)
+            {
+                Messages.Send(this, methodName);
+                yield return new WaitForSeconds(repeatRate);
+            }
+        }
+
+        public void CancelInvoke(string methodName) { CoroutineRunner.Cancel(this, methodName); }
     }
 }

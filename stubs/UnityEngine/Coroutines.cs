@@ -28,6 +28,7 @@ namespace UnityEngine
         internal bool m_EndOfFrame;     // resumes at the end of a frame, else after Update
         internal int m_ResumeFrame;     // the earliest frame it may resume in
         internal double m_ResumeTime;   // and the earliest time (WaitForSeconds)
+        internal string m_Invoke;       // the method an InvokeRepeating call runs
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine) { m_Owner = owner; m_Routine = routine; }
     }
@@ -52,6 +53,12 @@ namespace UnityEngine
         {
             foreach (Coroutine c in s_Running)
                 if (ReferenceEquals(c.m_Owner, owner)) c.m_Done = true;
+        }
+
+        internal static void Cancel(MonoBehaviour owner, string invoke)
+        {
+            foreach (Coroutine c in s_Running)
+                if (ReferenceEquals(c.m_Owner, owner) && c.m_Invoke == invoke) c.m_Done = true;
         }
 
         // Runs the routine up to its next yield and sets what it waits for.

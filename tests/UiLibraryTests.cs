@@ -228,12 +228,14 @@ public class UiLibraryTests : StandInTest
         Assert.Equal(540, blur.mainTexture.width);
         Assert.Equal(960, blur.mainTexture.height);
         Assert.Null(Camera.main.targetTexture);
+        Texture captured = blur.mainTexture;
         Host.Run(0.5f);
         Assert.Equal(1f, blur.transform.localScale.x, 3);
         ui.CloseTopWindow();
         Host.Run(0.5f);
         Assert.Equal(1f, screens.localScale.x, 3);
         Assert.True(blur == null);
+        Assert.True(captured == null);                          // the captured texture goes with the overlay
         Assert.Empty(Errors);
     }
 
@@ -323,6 +325,10 @@ public class UiLibraryTests : StandInTest
         list.RemoveItem(1);
         Host.Step();
         Assert.Equal(new[] { "Top", "Item2", "Item3", "Item4", "Item5", "Item6" }, Captions(list));
+        list.transform.parent.gameObject.SetActive(false);     // hidden and shown again: views still follow their entries
+        list.transform.parent.gameObject.SetActive(true);
+        list.GetItem(0).Caption = "First";
+        Assert.Equal("First", Captions(list)[0]);
         list.RemoveAllItems();
         Host.Step();
         Assert.Empty(Captions(list));
@@ -400,6 +406,8 @@ public class UiLibraryTests : StandInTest
         Assert.Equal(new[] { "Item5" }, Captions(row));
         Assert.Equal(new[] { "Item6" }, Captions(grid));
         Assert.Equal(new Vector2(5 * 170f, 0f), row.ItemPanel.anchoredPosition);
+        grid.RemoveAllItems();                                  // emptied while scrolled along
+        Host.Step();
         Assert.Empty(Errors);
     }
 
@@ -437,6 +445,18 @@ public class UiLibraryTests : StandInTest
         list.ScrollTo(4);
         Host.Step();
         Assert.Equal(new[] { "bbbbbbbbbbbb", "ccc", "dddddddddd", "eeeeeeee" }, Captions(list));
+        list.AddItem("fffff");                                  // as tall as the first entry, then removed again
+        list.RemoveItem(5);
+        Host.Step();
+        Assert.Equal(new[] { "bbbbbbbbbbbb", "ccc", "dddddddddd", "eeeeeeee" }, Captions(list));
+
+        // Entries 160 wide with a nominal width of 100, scrolled to 300: b (170-330) is partly in view and keeps its view.
+        UIListView row = BuildList(new UIListView.LayoutSetting { layoutMode = UIListView.LayoutMode.Horizontal, autoItemSize = true, itemSize = new Vector2(100f, 42f) }, template);
+        foreach (string text in new[] { "a", "b", "c", "d" }) row.AddItem(text);
+        Host.Step();
+        row.ScrollRect.normalizedPosition = new Vector2(300f / (4 * 160 + 3 * 10 - 160), 0f);
+        Host.Step(2);
+        Assert.Equal(new[] { "b", "c" }, Captions(row));
         Assert.Empty(Errors);
     }
 

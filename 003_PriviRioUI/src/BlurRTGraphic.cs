@@ -45,6 +45,7 @@ namespace PriviRio.UI {
         /// </summary>
         /// <param name="iterations">动画时间</param>
         public void ZoomOut(int iterations = 15) {
+            this.iterations = iterations;
             StartCoroutine(AnimBlurIn());
         }
 
@@ -84,6 +85,7 @@ namespace PriviRio.UI {
 
             // After this, source and output are the same texture, and the blur passes write back
             // into it.
+            Destroy(m_OutputTexture);
             m_OutputTexture = m_SourceTexture;
             SetMaterialDirty();
         }
@@ -143,7 +145,15 @@ namespace PriviRio.UI {
 
                     yield return null;
                 }
+                Destroy(blurRT);
             }
+        }
+
+        protected override void OnDestroy() {
+            // Frees what CaptureTexture made: the captured texture and the blur material.
+            Destroy(m_OutputTexture);
+            Destroy(blurMaterial);
+            base.OnDestroy();
         }
 
         public override Texture mainTexture {

@@ -656,7 +656,7 @@ namespace PriviRio.UI
                 // measured size must go at the same index. This only happens when AutoItemSize is
                 // on, because the list is only filled in that mode.
                 if (AutoItemSize)
-                    measuredSizeList.Remove(measuredSizeList[value.index]);
+                    measuredSizeList.RemoveAt(value.index);
             }
             else if (kind == ListChangedKind.Add || kind == ListChangedKind.Insert)
             {
@@ -843,9 +843,8 @@ namespace PriviRio.UI
 
                 for (int i = 0; i < _dataCollection.Count; i++)
                 {
-                    // The far edge here always uses ItemSize.x, even when AutoItemSize advances
-                    // curPos by the measured width.
-                    nextPos = curPos + ItemSize.x;
+                    // The far edge uses the measured width when AutoItemSize is on, as curPos does.
+                    nextPos = AutoItemSize ? (curPos + measuredSizeList[i].x) : (curPos + ItemSize.x);
                     // An entry counts as visible when its far edge is past the scroll offset and
                     // its near edge is no further than the viewport's far edge. Positions only
                     // increase, so the first entry beyond the far edge ends the loop.
@@ -1145,12 +1144,13 @@ namespace PriviRio.UI
                     _fullInViewItemIndices.Clear();
                     _fullInViewItemIndices.AddRange(_inViewItemIndices);
                     int maxFullInViewCount = (_inViewCol - 2) * _inViewRow;
-                    int fullInViewRowHead = Mathf.FloorToInt((scrollPos.x - ItemPanel.anchoredPosition.x) / ItemSize.x);
+                    int fullInViewRowHead = Mathf.Max(0, Mathf.FloorToInt((scrollPos.x - ItemPanel.anchoredPosition.x) / ItemSize.x));
                     int fullInViewRowTail = 2 - fullInViewRowHead;
                     // The full-in-view list starts as a copy of the in-view indices. Whole columns
                     // of _inViewRow entries are then trimmed from the tail and from the head. Both
                     // trims are based on how far the scroll position sits past the panel's left
-                    // edge. A window cut short by the end of the data keeps at most what it has.
+                    // edge. A window cut short by the end of the data keeps at most what it has. An
+                    // empty window leaves the panel where it was, so the head trim is never below zero.
                     int fullCount = Mathf.Min(_fullInViewItemIndices.Count, (_inViewCol - fullInViewRowTail) * _inViewRow);
                     _fullInViewItemIndices.RemoveRange(fullCount, _fullInViewItemIndices.Count - fullCount);
                     _fullInViewItemIndices.RemoveRange(0, Mathf.Min(fullCount, fullInViewRowHead * _inViewRow));
@@ -2388,13 +2388,20 @@ namespace PriviRio.UI
 
             /// <summary>
             /// Unsubscribing on disable stops a removed or deactivated view from reacting to later
-            /// changes of its former entry.
+            /// changes of its former entry. A view shown again listens to its entry again.
             /// </summary>
             protected override void OnDisable()
             {
                 base.OnDisable();
                 if (_data != null)
                     _data.OnPropertyChanged -= OnDataPropertyChanged;
+            }
+
+            protected override void OnEnable()
+            {
+                base.OnEnable();
+                if (_data != null)
+                    _data.OnPropertyChanged += OnDataPropertyChanged;
             }
 
             /// <summary>

@@ -9,7 +9,9 @@ namespace UnityEngine.EventSystems
     {
         protected virtual void Awake() { }
         protected virtual void Start() { }
+        protected virtual void OnEnable() { }
         protected virtual void OnDisable() { }
+        protected virtual void OnDestroy() { }
         protected virtual void OnRectTransformDimensionsChange() { }
         protected virtual void OnBeforeTransformParentChanged() { }
         // Sent by CanvasGroup to every UIBehaviour at and under its object when one of its values changes.
@@ -37,7 +39,7 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        void OnEnable()
+        protected override void OnEnable()
         {
             s_Enabled.Remove(this);
             s_Enabled.Add(this);

@@ -208,8 +208,7 @@ namespace UnityEngine
             else obj.m_Destroyed = true;
         }
 
-        // OnDisable (where enabled) over the hierarchy, then it is gone. (No script declares OnDestroy,
-        // so it is not sent.)
+        // OnDisable (where enabled) over the hierarchy, then OnDestroy (where awoken), then it is gone.
         static void DestroyGameObject(GameObject go)
         {
             if (go.m_Destroyed || go.m_Destroying) return;
@@ -219,6 +218,9 @@ namespace UnityEngine
             foreach (GameObject g in objects)
                 foreach (Component c in g.m_Components.ToArray())
                     if (c is Behaviour b) Disable(b);
+            foreach (GameObject g in objects)
+                foreach (Component c in g.m_Components.ToArray())
+                    if (c is Behaviour b && b.m_Awoken) Messages.Send(b, "OnDestroy");
             Transform parent = go.m_Transform.m_Parent;
             if (parent != null) RemoveRef(parent.m_Children, go.m_Transform);
             foreach (GameObject g in objects)
@@ -246,7 +248,11 @@ namespace UnityEngine
                 Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
                 return;
             }
-            if (c is Behaviour b) Disable(b);
+            if (c is Behaviour b)
+            {
+                Disable(b);
+                if (b.m_Awoken) Messages.Send(b, "OnDestroy");
+            }
             RemoveRef(c.m_GameObject.m_Components, c);
             c.m_Destroyed = true;
         }

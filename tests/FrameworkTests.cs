@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using PriviRio.Framework;
 using UnityEngine;
@@ -31,6 +32,14 @@ public class FrameworkTests : StandInTest
         Assert.Equal(0.5f, read.GetFloat("volume"));
         Assert.Equal("bar", read.GetString("name"));
         Assert.True(read.GetBool("music"));
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        try
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");   // a comma decimal mark
+            read.Read();
+            Assert.Equal(0.5f, read.GetFloat("volume"));
+        }
+        finally { CultureInfo.CurrentCulture = culture; }
 
         read.Remove("name");
         Assert.False(read.HasKey("name"));

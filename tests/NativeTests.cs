@@ -63,9 +63,9 @@ public class NativeTests : StandInTest
         Host.Step();
         Assert.Equal(1, DialogObjects());
         Assert.DoesNotContain("button: Later", Host.GuiDrawn);
-        ClickDialogRow(0.25f); // now the two-button dialog: its left button is the one labelled Cancel
+        ClickDialogRow(0.25f); // now the two-button dialog: its left button is the one labelled OK
         ClickDialogRow(0.25f);
-        Assert.Equal(new[] { "close", "later3", "cancel2" }, runs);
+        Assert.Equal(new[] { "close", "later3", "ok2" }, runs);
         Assert.Equal(0, DialogObjects());
     }
 

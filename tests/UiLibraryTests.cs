@@ -196,6 +196,9 @@ public class UiLibraryTests : StandInTest
         Assert.Equal(0f, group.alpha);
         effect.Play("none", () => done++);          // no clip: the callback at once
         Assert.Equal(5, done);
+        effect.effectClips.Add(new EffectClip { tag = "still", target = view });
+        effect.Play("still", () => done++);         // a clip of type None: no tween, the callback at once
+        Assert.Equal(6, done);
         Assert.Empty(Errors);
     }
 

@@ -10,6 +10,7 @@ public class UiManagerTests : StandInTest
     {
         public int plus;
         void OnBtnPlusClick() { plus++; }
+        void OnBtnClick() { plus += 10; }
     }
 
     static void ScreenEffects(GameObject go)
@@ -68,6 +69,8 @@ public class UiManagerTests : StandInTest
         Assert.Equal(0.3f, overlay.color.a, 2);
 
         ui.CloseWindow(a);
+        Host.Step();
+        ui.CloseWindow(a);                                // again while it closes: ignored
         Assert.True(ui.IsTransiting());
         Host.Run(1f);
         Assert.Equal(1, ui.GetWindowCount());
@@ -86,13 +89,26 @@ public class UiManagerTests : StandInTest
         Assert.Equal(0, ui.GetWindowCount());
         Assert.True(overlay == null);
         Assert.False(ui.IsTransiting());
+
+        ui.CloseAllWindow();                              // none open: later windows still open
+        ViewTemplate cached = UiFixture.Template<WindowView>("D", ViewType.Window);
+        cached.cache = true;
+        ui.ViewTemplates.Add(cached);
+        string d = ui.PopupWindow("D");
+        Host.Run(1f);
+        Assert.Equal(1, ui.GetWindowCount());
+        ui.CloseWindow(d);                                // parked in the cache
+        Host.Run(1f);
+        string d1 = ui.PopupWindow("D"), d2 = ui.PopupWindow("D");  // the cached view, then a second D
+        Host.Run(1f);
+        Assert.NotSame(ui.GetWindow(d1), ui.GetWindow(d2));
     }
 
     [Fact]
     public void U6_Action_buttons_reach_their_handler_once_per_interval()
     {
         UIManager ui = UiFixture.BuildManager(null,
-            UiFixture.Template<CounterView>("Counter", ViewType.Screen, build: go => UiFixture.Child(go, "BtnPlus", typeof(RectTransform), typeof(UIButton))),
+            UiFixture.Template<CounterView>("Counter", ViewType.Screen, build: go => { UiFixture.Child(go, "BtnPlus", typeof(RectTransform), typeof(UIButton)); UiFixture.Child(go, "Btn", typeof(RectTransform), typeof(UIButton)); }),
             UiFixture.Template<WindowView>("Dialog", ViewType.Window, build: go => UiFixture.Child(go, "BtnClose", typeof(RectTransform), typeof(UIButton))));
         ui.GoToScreen("Counter");
         Host.Run(0.5f);
@@ -104,9 +120,17 @@ public class UiManagerTests : StandInTest
         Host.Run(0.4f);
         Host.Click("BtnPlus");
         Assert.Equal(2, view.plus);
+        Assert.True(Host.Click("Btn"));                   // nothing left after the prefix: OnBtnClick
+        Assert.Equal(12, view.plus);
 
         ui.PopupWindow("Dialog");
         Host.Run(1f);
+        WindowView dialog = ui.GetTopWindow();
+        int begun = 0;
+        dialog.onBeginClose.AddListener(c => { if (begun++ == 0) dialog.CancelClose(); });
+        Assert.True(Host.Click("BtnClose"));              // cancelled by the listener
+        Host.Run(1f);
+        Assert.Equal(1, ui.GetWindowCount());
         Assert.True(Host.Click("BtnClose"));
         Host.Run(1f);
         Assert.Equal(0, ui.GetWindowCount());

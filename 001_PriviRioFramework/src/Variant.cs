@@ -23,8 +23,7 @@ namespace PriviRio.Framework
             }
             set
             {
-                // ToString uses the current culture; where the decimal mark is a comma, 1.5 is
-                // stored as "1,5", and parsing it again depends on the culture at read time.
+                // ToString uses the current culture.
                 this.v = value.ToString();
                 this.bindt = BindingType.Int;
             }
@@ -65,12 +64,12 @@ namespace PriviRio.Framework
             get
             {
                 float data = 0f;
-                float.TryParse(this.v, out data);
+                float.TryParse(this.v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out data);
                 return data;
             }
             set
             {
-                this.v = value.ToString();
+                this.v = value.ToString(System.Globalization.CultureInfo.InvariantCulture);
                 this.bindt = BindingType.Float;
             }
         }

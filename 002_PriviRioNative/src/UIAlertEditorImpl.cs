@@ -42,8 +42,8 @@ namespace PriviRio.Native
             // the order here decides which button each label lands on.
             helper.Init(guiId, title, message, new Dictionary<string, Action>()
             {
-                { okLabel, actionOK },
                 { cancelLabel, actionCancel },
+                { okLabel, actionOK },
             });
         }
 
@@ -56,8 +56,8 @@ namespace PriviRio.Native
             // dialog is drawn.
             helper.Init(guiId, title, message, new Dictionary<string, Action>()
             {
-                { okLabel, actionOK },
                 { cancelLabel, actionCancel },
+                { okLabel, actionOK },
                 { neutralLabel, actionNeutral },
             });
         }

@@ -135,6 +135,13 @@ namespace PriviRio.UI
                     fadeTweener.SetEase(e);
             }
 
+            // A type that neither slides, zooms nor fades has no tween: the callback runs at once.
+            if (tweener == null)
+            {
+                callback?.Invoke();
+                return;
+            }
+
             // ease
             if (e == Ease.INTERNAL_Custom)
                 tweener.SetEase(curve);

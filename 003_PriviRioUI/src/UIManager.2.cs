@@ -270,15 +270,16 @@ namespace PriviRio.UI
         }
 
         /// <summary>
-        /// The key joins type and template name, for example "Screen.Shop". The entry stays in the
-        /// dictionary when returned, so every request for that key gets the same instance.
+        /// The key joins type and template name, for example "Screen.Shop". The entry leaves the
+        /// dictionary when returned, so a view in use is never handed out again until it is cached.
         /// </summary>
         private UIViewBase GetViewFromCached(string typeString, string tmplName)
         {
             string cacheName = typeString + "." + tmplName;
 
-            if (cacheViews.ContainsKey(cacheName))
-                return cacheViews[cacheName];
+            UIViewBase view;
+            if (cacheViews.Remove(cacheName, out view))
+                return view;
             return null;
         }
 
@@ -1005,7 +1006,7 @@ namespace PriviRio.UI
         /// </summary>
         private void DoCloseWindow(int index, string effectTag)
         {
-            if (index < 0 || index > windowList.Count - 1)
+            if (index < 0 || index > windowList.Count - 1 || windowList[index].isClosing)
                 return;
 
             SetDisable();
@@ -1019,7 +1020,7 @@ namespace PriviRio.UI
 
         public void CloseAllWindow()
         {
-            if (allWindowClosing)
+            if (allWindowClosing || windowList.Count < 1)
                 return;
 
             allWindowClosing = true;
@@ -1219,7 +1220,7 @@ namespace PriviRio.UI
 
         private void DoCloseWidget(int index, string effectTag)
         {
-            if (index < 0 || index > widgetList.Count - 1)
+            if (index < 0 || index > widgetList.Count - 1 || widgetList[index].isClosing)
                 return;
 
             PopupViewGroup hudGroup = widgetList[index];

@@ -115,8 +115,9 @@ namespace PriviRio.UI
 			// Removes every remaining "btn"/"Btn" anywhere in the name, not only a prefix.
 			btnName = btnName.Replace("btn", "");
 			btnName = btnName.Replace("Btn", "");
-			// Throws if the stripped name is empty, such as a button named just "btn".
-			btnName = btnName.Substring(0, 1).ToUpper() + btnName.Substring(1, btnName.Length - 1);
+			// A stripped name that is empty, such as a button named just "btn", stays empty.
+			if (btnName.Length > 0)
+				btnName = btnName.Substring(0, 1).ToUpper() + btnName.Substring(1, btnName.Length - 1);
 			string msgFunc = string.Format(actionBtnClickMsgFromat, btnName);
 			SendMessage(msgFunc, SendMessageOptions.DontRequireReceiver);
 

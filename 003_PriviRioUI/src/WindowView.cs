@@ -82,6 +82,7 @@ namespace PriviRio.UI {
             // _closing makes repeat calls, such as back plus close button, start only one close.
             if (!_closing) {
                 _closing = true;
+                _closeCancelled = false;
                 // A listener may call CancelClose here, which is checked right after.
                 onBeginClose.Invoke(closeDetail);
                 if (!_closeCancelled) UIManager.CloseDialogNormalEffect(this);

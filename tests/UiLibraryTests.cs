@@ -460,6 +460,9 @@ public class UiLibraryTests : StandInTest
         row.ScrollRect.normalizedPosition = new Vector2(300f / (4 * 160 + 3 * 10 - 160), 0f);
         Host.Step(2);
         Assert.Equal(new[] { "b", "c" }, Captions(row));
+        row.ScrollTo(2);                                        // c starts at 2 x (160 + 10)
+        Host.Step(2);
+        Assert.Equal(new[] { "c" }, Captions(row));
         Assert.Empty(Errors);
     }
 

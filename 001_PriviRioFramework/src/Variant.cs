@@ -64,7 +64,9 @@ namespace PriviRio.Framework
             get
             {
                 float data = 0f;
-                float.TryParse(this.v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out data);
+                // Written in the invariant culture; text saved earlier in the device's culture still reads.
+                if (!float.TryParse(this.v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out data))
+                    float.TryParse(this.v, out data);
                 return data;
             }
             set

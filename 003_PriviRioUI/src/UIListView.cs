@@ -1475,7 +1475,14 @@ namespace PriviRio.UI
             }
             else if (IsHorizontalLayout())
             {
-                normalPos.x = itemIndex * (ItemSize.x + Spacing.x) / (mContentSize.x - mViewportSize.x);
+                if (AutoItemSize)
+                {
+                    for (int i = 0; i < itemIndex; i++)
+                        offset.x += measuredSizeList[i].x + Spacing.x;
+                }
+                else
+                    offset.x = itemIndex * (ItemSize.x + Spacing.x);
+                normalPos.x = offset.x / (mContentSize.x - mViewportSize.x);
                 normalPos.x = Mathf.Max(-0f, Mathf.Min(1f, normalPos.x));
             }
             else if (IsGridLayout())

@@ -1,3 +1,4 @@
+using PriviRio.Common;
 using UnityEngine;
 
 public class MeshCombine : MonoBehaviour
@@ -30,12 +31,8 @@ public class MeshCombine : MonoBehaviour
             combine[i].transform = transform.worldToLocalMatrix * meshFilters[i].transform.localToWorldMatrix;
             meshFilters[i].gameObject.SetActive(false);
         }
-        MeshRenderer meshRenderer = GetComponent<MeshRenderer>();
-        if (meshRenderer == null)
-            meshRenderer = gameObject.AddComponent<MeshRenderer>();
-        MeshFilter meshFilter = GetComponent<MeshFilter>();
-        if (meshFilter == null)
-            meshFilter = gameObject.AddComponent<MeshFilter>();
+        MeshRenderer meshRenderer = gameObject.GetOrAddComponent<MeshRenderer>();
+        MeshFilter meshFilter = gameObject.GetOrAddComponent<MeshFilter>();
         meshFilter.mesh = new Mesh();
         // false keeps one submesh per child, so each child keeps its own material.
         meshFilter.mesh.CombineMeshes(combine, false);

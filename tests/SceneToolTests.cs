@@ -10,7 +10,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// T1..T10: the scene tools of 004_melnotra. Each test is the host: it loads a scene holding the tool with
+// T1..T10: the scene tools of the game. Each test is the host: it loads a scene holding the tool with
 // its serialized fields (blank placeholder art), steps the stand-in player and reads the result.
 public class SceneToolTests : StandInTest
 {

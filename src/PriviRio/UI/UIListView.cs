@@ -288,7 +288,7 @@ namespace PriviRio.UI
                     m_ScrollRect.viewport = m_ScrollViewport;
                     m_ScrollRect.content = m_ScrollContent;
                     m_ScrollRect.enabled = ScrollEnabled;
-                    m_ScrollRect.onValueChanged.AddListener(OnScrollChagned);
+                    m_ScrollRect.onValueChanged.AddListener(OnScrollChanged);
                 }
 
                 mViewportSize = GetElementSize(m_ScrollViewport);
@@ -301,7 +301,7 @@ namespace PriviRio.UI
             }
         }
 
-        private void SetDefaultTransfrom(RectTransform transform)
+        private void SetDefaultTransform(RectTransform transform)
         {
             transform.localScale = Vector3.one;
             transform.anchorMin = new Vector2(0, 1);
@@ -392,7 +392,7 @@ namespace PriviRio.UI
             }
         }
 
-        private bool IsVertialLayout()
+        private bool IsVerticalLayout()
         {
             return m_LayoutSetting.layoutMode == LayoutMode.Vertical;
         }
@@ -702,7 +702,7 @@ namespace PriviRio.UI
         /// with content height 1000, viewport height 400 and normalized y 0.25, pos.y = 0.75 * 600
         /// = 450.
         /// </summary>
-        private Vector2 CalcScrollPostion(Vector2 normalizedPos)
+        private Vector2 CalcScrollPosition(Vector2 normalizedPos)
         {
             Vector2 pos = Vector2.zero;
 
@@ -717,7 +717,7 @@ namespace PriviRio.UI
             return pos;
         }
 
-        private void OnScrollChagned(Vector2 normalizedPos)
+        private void OnScrollChanged(Vector2 normalizedPos)
         {
             // While a programmatic scroll is pending, ScrollRect callbacks are ignored so they
             // cannot overwrite the target position set by ScrollTo.
@@ -793,7 +793,7 @@ namespace PriviRio.UI
         {
             _inViewItemIndices.Clear();
 
-            Vector2 scrollPos = CalcScrollPostion(normalizedPosition);
+            Vector2 scrollPos = CalcScrollPosition(normalizedPosition);
 
             if (IsGridLayout())
             {
@@ -1135,7 +1135,7 @@ namespace PriviRio.UI
 
             if (IsGridLayout())
             {
-                Vector2 scrollPos = CalcScrollPostion(normalizedPosition);
+                Vector2 scrollPos = CalcScrollPosition(normalizedPosition);
                 if (StartAxis == GridLayoutGroup.Axis.Vertical)
                 {
                     // The previous set is kept so that onFullInViewChanged fires only on a real
@@ -1418,7 +1418,7 @@ namespace PriviRio.UI
             Vector2 normalPos = Vector2.one;
             Vector2 offset = Vector2.zero;
 
-            if (IsVertialLayout())
+            if (IsVerticalLayout())
             {
                 if (AutoItemSize)
                 {
@@ -1447,7 +1447,7 @@ namespace PriviRio.UI
             Vector2 normalPos = Vector2.one;
             Vector2 offset = Vector2.zero;
 
-            if (IsVertialLayout())
+            if (IsVerticalLayout())
             {
                 if (AutoItemSize)
                 {
@@ -1769,24 +1769,24 @@ namespace PriviRio.UI
         }
 
         /// <summary>
-        /// One queued view is played per wait. waittingQueue and intervals are parallel lists, so
+        /// One queued view is played per wait. waitingQueue and intervals are parallel lists, so
         /// they are always removed from together.
         /// </summary>
         private IEnumerator DoItemEnterTween()
         {
-            while (enterItemAnimInfo.waittingQueue.Count > 0)
+            while (enterItemAnimInfo.waitingQueue.Count > 0)
             {
                 yield return new WaitForSeconds(enterItemAnimInfo.intervals[0]);
-                if (enterItemAnimInfo.waittingQueue.Count > 0)
+                if (enterItemAnimInfo.waitingQueue.Count > 0)
                 {
-                    UIListItemViewBase itemView = enterItemAnimInfo.waittingQueue[0].view;
+                    UIListItemViewBase itemView = enterItemAnimInfo.waitingQueue[0].view;
                     // The view may have been destroyed or deactivated after leaving the visible
                     // window while it waited. The Unity null check and the active check skip those
                     // views.
                     if (itemView != null && itemView.isActiveAndEnabled)
-                        itemView.PlayEnterAnim(prevNormalizedPosition - normalizedPosition, enterItemAnimInfo.waittingQueue[0].tag);
+                        itemView.PlayEnterAnim(prevNormalizedPosition - normalizedPosition, enterItemAnimInfo.waitingQueue[0].tag);
 
-                    enterItemAnimInfo.waittingQueue.RemoveAt(0);
+                    enterItemAnimInfo.waitingQueue.RemoveAt(0);
                     enterItemAnimInfo.intervals.RemoveAt(0);
                 }
             }
@@ -1797,16 +1797,16 @@ namespace PriviRio.UI
 
         private IEnumerator DoItemExitTween()
         {
-            while (exitItemAnimInfo.waittingQueue.Count > 0)
+            while (exitItemAnimInfo.waitingQueue.Count > 0)
             {
                 yield return new WaitForSeconds(exitItemAnimInfo.intervals[0]);
-                if (exitItemAnimInfo.waittingQueue.Count > 0)
+                if (exitItemAnimInfo.waitingQueue.Count > 0)
                 {
-                    UIListItemViewBase itemView = exitItemAnimInfo.waittingQueue[0].view;
+                    UIListItemViewBase itemView = exitItemAnimInfo.waitingQueue[0].view;
                     if (itemView != null && itemView.isActiveAndEnabled)
-                        itemView.PlayExitAnim(prevNormalizedPosition - normalizedPosition, exitItemAnimInfo.waittingQueue[0].tag);
+                        itemView.PlayExitAnim(prevNormalizedPosition - normalizedPosition, exitItemAnimInfo.waitingQueue[0].tag);
 
-                    exitItemAnimInfo.waittingQueue.RemoveAt(0);
+                    exitItemAnimInfo.waitingQueue.RemoveAt(0);
                     exitItemAnimInfo.intervals.RemoveAt(0);
                 }
             }
@@ -1831,15 +1831,15 @@ namespace PriviRio.UI
 
             if (animInfo != null)
             {
-                bool hasTweenCoroutine = animInfo.waittingQueue.Count > 0;
+                bool hasTweenCoroutine = animInfo.waitingQueue.Count > 0;
                 List<ItemAnimInfo.QueueItem> sumQueue = new List<ItemAnimInfo.QueueItem>();
 
                 // If more than one view is still waiting, they are merged in front of the new
                 // ones, and the whole sequence is rescheduled from now.
-                if (animInfo.waittingQueue.Count > 1)
+                if (animInfo.waitingQueue.Count > 1)
                 {
-                    sumQueue.AddRange(animInfo.waittingQueue);
-                    animInfo.waittingQueue.Clear();
+                    sumQueue.AddRange(animInfo.waitingQueue);
+                    animInfo.waitingQueue.Clear();
                     animInfo.intervals.Clear();
                 }
 
@@ -1855,7 +1855,7 @@ namespace PriviRio.UI
                 for (int i = 0; i < sumQueue.Count; i++)
                 {
                     progress = (float)(i + 1) / sumQueue.Count;
-                    animInfo.waittingQueue.Add(sumQueue[i]);
+                    animInfo.waitingQueue.Add(sumQueue[i]);
 
                     // intervals holds the gaps between successive delays on an ease-in curve, so
                     // the gaps grow. For example, 4 views with intervalAvg 0.02 give a total of
@@ -1881,7 +1881,7 @@ namespace PriviRio.UI
         }
 
         /// <summary>
-        /// queue collects views added this frame. waittingQueue and intervals are index-aligned
+        /// queue collects views added this frame. waitingQueue and intervals are index-aligned
         /// lists, one wait before each view.
         /// </summary>
         public class ItemAnimInfo
@@ -1895,7 +1895,7 @@ namespace PriviRio.UI
             public float lastEnterDelay;
             public float lastUpdateTime;
             public List<QueueItem> queue = new List<QueueItem>();
-            public List<QueueItem> waittingQueue = new List<QueueItem>();
+            public List<QueueItem> waitingQueue = new List<QueueItem>();
             public List<float> intervals = new List<float>();
         }
 
@@ -1916,7 +1916,7 @@ namespace PriviRio.UI
             if (exitTweenCoroutine != null)
                 StopCoroutine(exitTweenCoroutine);
 
-            exitItemAnimInfo.waittingQueue.Clear();
+            exitItemAnimInfo.waitingQueue.Clear();
             exitItemAnimInfo.intervals.Clear();
             exitItemAnimInfo.queue.Clear();
 
@@ -1947,7 +1947,7 @@ namespace PriviRio.UI
             if (enterTweenCoroutine != null)
                 StopCoroutine(enterTweenCoroutine);
 
-            enterItemAnimInfo.waittingQueue.Clear();
+            enterItemAnimInfo.waitingQueue.Clear();
             enterItemAnimInfo.intervals.Clear();
             enterItemAnimInfo.queue.Clear();
 

@@ -1487,11 +1487,11 @@ namespace PriviRio.UI
             }
             else if (IsGridLayout())
             {
-                // The result is {row, col}. In a vertical-start grid, element 0 is the position
-                // along the rows and element 1 is the column number.
-                int[] rowCol = ItemLayoutIndexOf(itemIndex);
-                normalPos.x = rowCol[0] * (ItemSize.x + Spacing.x) / (mContentSize.x - mViewportSize.x);
-                normalPos.y = 1 - rowCol[1] * (ItemSize.y + Spacing.y) / (mContentSize.y - mViewportSize.y);
+                // The result is {col, row}: element 0 is the column number and element 1 is the
+                // row number.
+                int[] colRow = ItemLayoutIndexOf(itemIndex);
+                normalPos.x = colRow[0] * (ItemSize.x + Spacing.x) / (mContentSize.x - mViewportSize.x);
+                normalPos.y = 1 - colRow[1] * (ItemSize.y + Spacing.y) / (mContentSize.y - mViewportSize.y);
                 normalPos.x = Mathf.Max(-0f, Mathf.Min(1f, normalPos.x));
                 normalPos.y = Mathf.Max(-0f, Mathf.Min(1f, normalPos.y));
             }
@@ -1646,8 +1646,8 @@ namespace PriviRio.UI
             int col, row;
             if (IsHorizontalLayout())
             {
-                col = 0;
-                row = itemIndex;
+                row = 0;
+                col = itemIndex;
             }
             else if (IsGridLayout())
             {
@@ -1656,22 +1656,22 @@ namespace PriviRio.UI
                     // In a vertical-start grid, index modulo LayoutRow gives the position along
                     // the rows. For example, with 3 rows, index 7 gives 7 % 3 = 1 and floor(7/3) =
                     // 2, which returns {2, 1}.
-                    col = itemIndex % LayoutRow;
-                    row = Mathf.FloorToInt(itemIndex / (float)LayoutRow);
+                    row = itemIndex % LayoutRow;
+                    col = Mathf.FloorToInt(itemIndex / (float)LayoutRow);
                 }
                 else
                 {
-                    col = Mathf.FloorToInt(itemIndex / (float)LayoutColumn);
-                    row = itemIndex % LayoutColumn;
+                    row = Mathf.FloorToInt(itemIndex / (float)LayoutColumn);
+                    col = itemIndex % LayoutColumn;
                 }
             }
             else
             {
-                col = itemIndex;
-                row = 0;
+                row = itemIndex;
+                col = 0;
             }
 
-            return new int[2] { row, col };
+            return new int[2] { col, row };
         }
 
         public int[] ItemLayoutIndexOf(ListItem item)

@@ -49,8 +49,8 @@ namespace PriviRio.UI
 			{
 				// Speed is degrees per frame at 60 fps, scaled by deltaTime; speed 5 gives 300
 				// degrees per second.
-				var deeltaZ = m_Speed * Time.deltaTime * 60;
-				currAngle.z = (m_Orientation == Orientation.CCW) ? (currAngle.z + deeltaZ) : (currAngle.z - deeltaZ);
+				var deltaZ = m_Speed * Time.deltaTime * 60;
+				currAngle.z = (m_Orientation == Orientation.CCW) ? (currAngle.z + deltaZ) : (currAngle.z - deltaZ);
 
 				// After a full turn the angle resets to 0, so the z value stays within -360..360.
 				if (currAngle.z >= 360 || currAngle.z <= -360)

@@ -45,8 +45,8 @@ namespace PriviRio.UI
 			if (m_BgImage != null)
 			{
 				// Selected tint; example: 245/255 is about 0.96 for red.
-				Color normalColor = new Color(245f / 255f, 231f / 255f, 180f / 255f);
-				m_BgImage.color = normalColor;
+				Color selectedColor = new Color(245f / 255f, 231f / 255f, 180f / 255f);
+				m_BgImage.color = selectedColor;
 			}
 		}
 		void OnItemDeselect()

@@ -55,12 +55,12 @@ namespace PriviRio.UI {
             lbl.color = s_TextColor;
         }
 
-        static void SetDefaultColorTransitionValues(Selectable slider) {
-            ColorBlock colors = slider.colors;
+        static void SetDefaultColorTransitionValues(Selectable selectable) {
+            ColorBlock colors = selectable.colors;
             colors.highlightedColor = new Color(0.882f, 0.882f, 0.882f);
             colors.pressedColor = new Color(0.698f, 0.698f, 0.698f);
             colors.disabledColor = new Color(0.521f, 0.521f, 0.521f);
-            slider.colors = colors;
+            selectable.colors = colors;
         }
 
         /// <summary>

@@ -16,10 +16,10 @@ namespace PriviRio.Native
         {
             // The receiver name goes with every call so the Java side can address its reply. The
             // returned int is the dialog id used as the callback key.
-            string aletDialogId = nativeDialogClass.CallStatic<int>("OpenAlertDialog", title, message, cancelLabel,
+            string alertDialogId = nativeDialogClass.CallStatic<int>("OpenAlertDialog", title, message, cancelLabel,
                 UIAlertMessageReceiver.receiverName).ToString();
             // Single-button dialog: any status runs the cancel action.
-            UIAlertMessageReceiver.AddAction(aletDialogId, (statusCode) =>
+            UIAlertMessageReceiver.AddAction(alertDialogId, (statusCode) =>
             {
                 actionCancel?.Invoke();
             });
@@ -27,9 +27,9 @@ namespace PriviRio.Native
 
         public void OpenAlertDialog(string title, string message, string okLabel, string cancelLabel, System.Action actionOK, System.Action actionCancel)
         {
-            string aletDialogId = nativeDialogClass.CallStatic<int>("OpenAlertDialog", title, message, okLabel, cancelLabel,
+            string alertDialogId = nativeDialogClass.CallStatic<int>("OpenAlertDialog", title, message, okLabel, cancelLabel,
                     UIAlertMessageReceiver.receiverName).ToString();
-            UIAlertMessageReceiver.AddAction(aletDialogId, (statusCode) =>
+            UIAlertMessageReceiver.AddAction(alertDialogId, (statusCode) =>
             {
                 // 0 runs cancel and 1 runs OK, matching OnNegative and OnPositive on the receiver.
                 if (statusCode == 0)
@@ -45,9 +45,9 @@ namespace PriviRio.Native
 
         public void OpenAlertDialog(string title, string message, string okLabel, string cancelLabel, string neutralLabel, System.Action actionOK, System.Action actionCancel, System.Action actionNeutral)
         {
-            string aletDialogId = nativeDialogClass.CallStatic<int>("OpenAlertDialog", title, message, okLabel, cancelLabel, neutralLabel,
+            string alertDialogId = nativeDialogClass.CallStatic<int>("OpenAlertDialog", title, message, okLabel, cancelLabel, neutralLabel,
                     UIAlertMessageReceiver.receiverName).ToString();
-            UIAlertMessageReceiver.AddAction(aletDialogId, (statusCode) =>
+            UIAlertMessageReceiver.AddAction(alertDialogId, (statusCode) =>
             {
                 if (statusCode == 0)
                 {

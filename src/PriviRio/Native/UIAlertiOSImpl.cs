@@ -19,9 +19,9 @@ namespace PriviRio.Native
         {
             // The native call returns a dialog id. Its string form is the key the receiver uses to
             // find this dialog's callback.
-            string aletDialogId = _OpenAlertDialogOne(title, message, cancelLabel).ToString();
+            string alertDialogId = _OpenAlertDialogOne(title, message, cancelLabel).ToString();
             // With a single button, every reply status runs the cancel action.
-            UIAlertMessageReceiver.AddAction(aletDialogId, (statusCode) =>
+            UIAlertMessageReceiver.AddAction(alertDialogId, (statusCode) =>
             {
                 actionCancel?.Invoke();
             });
@@ -29,8 +29,8 @@ namespace PriviRio.Native
 
         public void OpenAlertDialog(string title, string message, string okLabel, string cancelLabel, System.Action actionOK, System.Action actionCancel)
         {
-            string aletDialogId = _OpenAlertDialogTwo(title, message, okLabel, cancelLabel).ToString();
-            UIAlertMessageReceiver.AddAction(aletDialogId, (statusCode) =>
+            string alertDialogId = _OpenAlertDialogTwo(title, message, okLabel, cancelLabel).ToString();
+            UIAlertMessageReceiver.AddAction(alertDialogId, (statusCode) =>
             {
                 // Status codes match the receiver's handlers: 0 negative, 1 positive, 2 neutral.
                 // Any other value runs nothing.
@@ -47,9 +47,9 @@ namespace PriviRio.Native
 
         public void OpenAlertDialog(string title, string message, string okLabel, string cancelLabel, string neutralLabel, System.Action actionOK, System.Action actionCancel, System.Action actionNeutral)
         {
-            string aletDialogId = _OpenAlertDialogThree(title, message, okLabel, cancelLabel, neutralLabel).ToString();
+            string alertDialogId = _OpenAlertDialogThree(title, message, okLabel, cancelLabel, neutralLabel).ToString();
             // Same mapping as the two-button form, plus 2 for the neutral button.
-            UIAlertMessageReceiver.AddAction(aletDialogId, (statusCode) =>
+            UIAlertMessageReceiver.AddAction(alertDialogId, (statusCode) =>
             {
                 if (statusCode == 0)
                 {

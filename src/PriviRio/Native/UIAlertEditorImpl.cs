@@ -156,7 +156,7 @@ namespace PriviRio.Native
 
         private Vector2 scrollPosition;
 
-        public void Init(int mMGuiId, string title, string message, Dictionary<string, Action> actions)
+        public void Init(int guiId, string title, string message, Dictionary<string, Action> actions)
         {
             // Too few entries leave isInitialized false, so OnGUI draws nothing.
             if (actions == null || actions.Count < 1)
@@ -164,7 +164,7 @@ namespace PriviRio.Native
                 return;
             }
 
-            this.mGuiId = mMGuiId;
+            this.mGuiId = guiId;
             this.alertTitle = title;
             this.alertMessage = message;
             this.alertCancelLabel = actions.Keys.ElementAt(0);
@@ -261,14 +261,14 @@ namespace PriviRio.Native
 
         private Vector2 scrollPosition;
 
-        public void Init(int mMGuiId, string title, string message, Dictionary<string, Action> actions)
+        public void Init(int guiId, string title, string message, Dictionary<string, Action> actions)
         {
             if (actions == null || actions.Count < 2)
             {
                 return;
             }
 
-            this.mGuiId = mMGuiId;
+            this.mGuiId = guiId;
             this.alertTitle = title;
             this.alertMessage = message;
             this.alertCancelLabel = actions.Keys.ElementAt(0);
@@ -377,14 +377,14 @@ namespace PriviRio.Native
 
         private Vector2 scrollPosition;
 
-        public void Init(int mMGuiId, string title, string message, Dictionary<string, Action> actions)
+        public void Init(int guiId, string title, string message, Dictionary<string, Action> actions)
         {
             if (actions == null || actions.Count < 3)
             {
                 return;
             }
 
-            this.mGuiId = mMGuiId;
+            this.mGuiId = guiId;
             this.alertTitle = title;
             this.alertMessage = message;
             this.alertCancelLabel = actions.Keys.ElementAt(0);

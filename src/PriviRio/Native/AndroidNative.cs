@@ -86,11 +86,11 @@ namespace PriviRio.Native {
 
         public static int GetElapsedRealtime() {
             AndroidJavaClass ajc = new AndroidJavaClass(nativeDeviceServiceClassName);
-            long nano = ajc.CallStatic<long>("GetElapsedRealtime");
+            long millis = ajc.CallStatic<long>("GetElapsedRealtime");
 			
             // Integer division truncates, so 5,000,000 becomes 5,000. The unchecked cast to int
             // wraps once the quotient passes int.MaxValue.
-            return 	(int)(nano/1000);
+            return 	(int)(millis/1000);
         }
 
         public static void GotoAddGoogleAccount() {

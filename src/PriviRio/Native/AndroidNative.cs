@@ -29,9 +29,7 @@ namespace PriviRio.Native {
 
         public static string GetEncryptKey() {
             AndroidJavaClass ajc = new AndroidJavaClass(nativeDeviceServiceClassName);
-            string key = ajc.CallStatic<string>("GetEncryptKey");
-
-            return key;
+            return ajc.CallStatic<string>("GetEncryptKey");
         }
 
         /// <summary>
@@ -62,16 +60,12 @@ namespace PriviRio.Native {
 
         public static string GetDeviceId() {
             AndroidJavaClass ajc = new AndroidJavaClass(nativeDeviceServiceClassName);
-            string id = ajc.CallStatic<string>("GetAndroidID");
-			
-            return id;
+            return ajc.CallStatic<string>("GetAndroidID");
         }
 
         public static string GetGoogleAdvertiseID() {
             AndroidJavaClass ajc = new AndroidJavaClass(nativeDeviceServiceClassName);
-            string id = ajc.CallStatic<string>("GetGoogleAdvertiseID");
-
-            return id;
+            return ajc.CallStatic<string>("GetGoogleAdvertiseID");
         }
 
         /// <summary>

@@ -47,8 +47,7 @@ namespace PriviRio.Common
         {
             Application.LogCallback logCallback = (string condition, string stackTrace, LogType logType) =>
             {
-                string str = String.Format("[unity]{0}", condition);
-                _DebugLog(str);
+                _DebugLog(String.Format("[unity]{0}", condition));
             };
 
             // logAlreadyOn stops repeated calls with true from subscribing a second time.

@@ -119,7 +119,7 @@ namespace PriviRio.Framework
                 if (objList is List<T>)
                     mList = objList as List<T>;
                 else if (objList is T[])
-                    mList = new List<T>((T[])(objList as T[]));
+                    mList = new List<T>(objList as T[]);
             }
 
             data = null;

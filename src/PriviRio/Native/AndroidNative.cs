@@ -29,7 +29,9 @@ namespace PriviRio.Native {
 
         public static string GetEncryptKey() {
             AndroidJavaClass ajc = new AndroidJavaClass(nativeDeviceServiceClassName);
-            return ajc.CallStatic<string>("GetEncryptKey");
+            string key = ajc.CallStatic<string>("GetEncryptKey");
+
+            return key;
         }
 
         /// <summary>

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Plain flags with no persistence; the saved settings are held in UserInfoUtils.
 /// </summary>
-public static class GameCongifUtils
+public static class GameConfigUtils
 {
     public static bool bOpenMusic;
     public static bool bOpenSound;

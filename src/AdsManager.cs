@@ -20,7 +20,7 @@ public static class AdsManager
     /// <summary>
     /// 广告ID
     /// </summary>
-    public static string rwdSoltId = string.Empty;
+    public static string rwdSlotId = string.Empty;
     public static string _stradsName = string.Empty;
 
     public static List<Action<WatchState, bool>> callback_ads = new List<Action<WatchState, bool>>();
@@ -49,8 +49,8 @@ public static class AdsManager
             {
                 AudioPlayer.Inst.MusicVolume = 1;
             }
-            DataStatisticsManager.AdsShowComplete(AdsType.Reward, AdsManager.getAdsName(AdsManager.rwdSoltId), AdsManager.rwdSoltId, _stradsName);
-            DataStatisticsManager.AdsEvent(DataStatisticsManager.HeaderOfRwd_Comp + _stradsName, AdsManager.rwdSoltId, getAdsName(AdsManager.rwdSoltId), userlevel.ToString());
+            DataStatisticsManager.AdsShowComplete(AdsType.Reward, AdsManager.getAdsName(AdsManager.rwdSlotId), AdsManager.rwdSlotId, _stradsName);
+            DataStatisticsManager.AdsEvent(DataStatisticsManager.HeaderOfRwd_Comp + _stradsName, AdsManager.rwdSlotId, getAdsName(AdsManager.rwdSlotId), userlevel.ToString());
 
             RewardResult result = new RewardResult
             {
@@ -76,7 +76,7 @@ public static class AdsManager
             }
             // Reports using the last stored slot id and name, which InterAdsShow sets before it
             // displays the ad.
-            DataStatisticsManager.AdsShowComplete(AdsType.Inter, AdsManager.getAdsName(AdsManager.rwdSoltId), AdsManager.rwdSoltId, _stradsName);
+            DataStatisticsManager.AdsShowComplete(AdsType.Inter, AdsManager.getAdsName(AdsManager.rwdSlotId), AdsManager.rwdSlotId, _stradsName);
         }
         catch (System.Exception e)
         {
@@ -150,9 +150,9 @@ public static class AdsManager
     public static void InterAdsShow(string _adsData, string _id)
     {
         IsNullInstance();
-        rwdSoltId = _adsData;
+        rwdSlotId = _adsData;
         _stradsName = _id; 
-        DataStatisticsManager.AdsEvent(DataStatisticsManager.HeaderOfInter_Show + _id, _adsData, getAdsName(rwdSoltId), userlevel.ToString());
+        DataStatisticsManager.AdsEvent(DataStatisticsManager.HeaderOfInter_Show + _id, _adsData, getAdsName(rwdSlotId), userlevel.ToString());
 
         localAdvertising.DisplayAds(AdsType.Inter, _adsData, null);
     }
@@ -170,9 +170,9 @@ public static class AdsManager
     public static void RwdAdsShow(string _adsData, string _id, Action<WatchState, bool> action = null)
     {
         IsNullInstance();
-        rwdSoltId = _adsData;
+        rwdSlotId = _adsData;
         _stradsName = _id;
-        DataStatisticsManager.AdsEvent(DataStatisticsManager.HeaderOfRwd_Show + _stradsName, rwdSoltId, getAdsName(rwdSoltId), userlevel.ToString());
+        DataStatisticsManager.AdsEvent(DataStatisticsManager.HeaderOfRwd_Show + _stradsName, rwdSlotId, getAdsName(rwdSlotId), userlevel.ToString());
         localAdvertising.DisplayAds(AdsType.Reward, _adsData, action);
     }
 
@@ -201,19 +201,19 @@ public static class AdsManager
     /// <summary>
     /// 选取合适的广告
     /// </summary>
-    /// <param name="_soltId">广告id</param>
-    /// <param name="soltName">广告位名称</param>
+    /// <param name="_slotId">广告id</param>
+    /// <param name="slotName">广告位名称</param>
     /// <param name="isHaveAds">是否有这条广告</param>
-    public static string getShowAdsName(AdsType adsType, string _soltId, string soltName, out bool isHaveAds)
+    public static string getShowAdsName(AdsType adsType, string _slotId, string slotName, out bool isHaveAds)
     {
         string reStr = string.Empty;
         isHaveAds = false;
-        string[] arr = DataStatisticsManager.AdsArrayWithSoltId(adsType, _soltId, soltName);
+        string[] arr = DataStatisticsManager.AdsArrayWithSlotId(adsType, _slotId, slotName);
         if (arr == null) { return string.Empty; }
         for (int i = 0; i < arr.Length; i++)
         {
             //具体类型的广告，判定是否可以播放
-            if (isHaveThisAds(adsType, (arr[i]).ToString(), _soltId))
+            if (isHaveThisAds(adsType, (arr[i]).ToString(), _slotId))
             {
                 reStr = (arr[i]).ToString();
                 isHaveAds = true;
@@ -226,8 +226,8 @@ public static class AdsManager
     /// 具体类型的广告，判定是否可以播放
     /// </summary>
     /// <param name="_adsName"></param>
-    /// <param name="_soltId"></param>
-    private static bool isHaveThisAds(AdsType adsType, string _adsName, string _soltId)
+    /// <param name="_slotId"></param>
+    private static bool isHaveThisAds(AdsType adsType, string _adsName, string _slotId)
     {
         bool bcan = false;
 
@@ -236,7 +236,7 @@ public static class AdsManager
         // network name counts as not ready.
         if (_name == strAdsChannel_1)
         {
-            bcan = IsReadyPlayAds(adsType, _soltId);
+            bcan = IsReadyPlayAds(adsType, _slotId);
         }
         return bcan;
     }

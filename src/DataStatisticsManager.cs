@@ -29,22 +29,22 @@ public static class DataStatisticsManager
         }
     }
 
-    public static void EventComplete(DataStatisticsType type, string _adsSoltid, string _level, string date = "")
+    public static void EventComplete(DataStatisticsType type, string _adsSlotid, string _level, string date = "")
     {
         IsNull();
-        dataStatistics.EventComplete(type, _adsSoltid, _level, date);
+        dataStatistics.EventComplete(type, _adsSlotid, _level, date);
     }
 
-    public static bool CanPlayAdsOfType(string _adsSoltId, int _level)
+    public static bool CanPlayAdsOfType(string _adsSlotId, int _level)
     {
         IsNull();
-        return dataStatistics.CanPlayAdsOfType(_adsSoltId, _level);
+        return dataStatistics.CanPlayAdsOfType(_adsSlotId, _level);
     }
 
-    public static string[] AdsArrayWithSoltId(AdsType adsType, string _adsSoltId, string soltName)
+    public static string[] AdsArrayWithSlotId(AdsType adsType, string _adsSlotId, string slotName)
     {
         IsNull();
-        string _adsNameStr = dataStatistics.AdsArrayWithSoltId(adsType, _adsSoltId, soltName);
+        string _adsNameStr = dataStatistics.AdsArrayWithSlotId(adsType, _adsSlotId, slotName);
         // A null or empty policy string becomes null rather than an empty array. Network names are
         // separated by '&' in priority order.
         if (string.IsNullOrEmpty(_adsNameStr)) { return null; }
@@ -68,19 +68,19 @@ public static class DataStatisticsManager
     /// 广告显示事件上报（通用）
     /// </summary>
     /// <param name="type">统计名称</param>
-    /// <param name="_adsSoltid">广告位ID</param>
+    /// <param name="_adsSlotid">广告位ID</param>
     /// <param name="_adsName">广告位名称</param>
     /// <param name="_level">关卡ID</param>
-    public static void AdsEvent(string type, string _adsSoltid, string _adsName, string _level)
+    public static void AdsEvent(string type, string _adsSlotid, string _adsName, string _level)
     {
         IsNull();
-        dataStatistics.AdsEvent(type, _adsSoltid, _adsName, _level);
+        dataStatistics.AdsEvent(type, _adsSlotid, _adsName, _level);
     }
 
-    public static void AdsShowComplete(AdsType adsType,string adSoltName,string _adsSoltid, string content)
+    public static void AdsShowComplete(AdsType adsType,string adSlotName,string _adsSlotid, string content)
     {
         IsNull();
-        dataStatistics.AdsShowComplete(adsType,adSoltName, _adsSoltid, content);
+        dataStatistics.AdsShowComplete(adsType,adSlotName, _adsSlotid, content);
     }
 
     ////-------私有--------/////

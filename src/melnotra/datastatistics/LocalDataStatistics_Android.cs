@@ -32,14 +32,14 @@ namespace melnotra.datastatistics
         {
         }
 
-        public string AdsArrayWithSoltId(AdsType adsType, string soltId, string soltName)
+        public string AdsArrayWithSlotId(AdsType adsType, string slotId, string slotName)
         {
             string res = string.Empty;
             if (null != m_androidObj)
             {
-                // soltName is sent before soltId, the reverse of the parameter order; keep this in
+                // slotName is sent before slotId, the reverse of the parameter order; keep this in
                 // step with the Java signature.
-                res = m_androidObj.Call<string>("getAdArray", (int)adsType, soltName, soltId);
+                res = m_androidObj.Call<string>("getAdArray", (int)adsType, slotName, slotId);
             }
             else
             {
@@ -48,12 +48,12 @@ namespace melnotra.datastatistics
             return res;
         }
 
-        public void AdsEvent(string type, string _adsSoltid, string _adsName, string _level)
+        public void AdsEvent(string type, string _adsSlotid, string _adsName, string _level)
         {
             if (null != m_androidObj)
             {
                 // The ad name goes before the slot id here, unlike the parameter list.
-                m_androidObj.Call("statAdEvent", type, _adsName, _adsSoltid, _level);
+                m_androidObj.Call("statAdEvent", type, _adsName, _adsSlotid, _level);
             }
             else
             {
@@ -61,11 +61,11 @@ namespace melnotra.datastatistics
             }
         }
 
-        public void AdsShowComplete(AdsType adsType, string adSoltName, string _adsSoltid, string _name)
+        public void AdsShowComplete(AdsType adsType, string adSlotName, string _adsSlotid, string _name)
         {
             if (null != m_androidObj)
             {
-                m_androidObj.Call("rewardAdSuccess", (int)adsType, adSoltName, _adsSoltid, _name);
+                m_androidObj.Call("rewardAdSuccess", (int)adsType, adSlotName, _adsSlotid, _name);
             }
             else
             {
@@ -74,13 +74,13 @@ namespace melnotra.datastatistics
 
         }
 
-        public bool CanPlayAdsOfType(string _adsSoltId, int _level)
+        public bool CanPlayAdsOfType(string _adsSlotId, int _level)
         {
             bool res = false;
             if (null != m_androidObj)
             {
                 // Returns false when the activity is unavailable, so no ad plays.
-                res = m_androidObj.Call<bool>("isPlayInterSititial", _adsSoltId, _level);
+                res = m_androidObj.Call<bool>("isPlayInterSititial", _adsSlotId, _level);
             }
             else
             {

@@ -19,30 +19,30 @@ namespace melnotra.datastatistics
             ConSoleLog("AdsAllocationPolicy --- agenId:" + agenId);
         }
 
-        public string AdsArrayWithSoltId(AdsType adsType,string soltId, string soltName)
+        public string AdsArrayWithSlotId(AdsType adsType,string slotId, string slotName)
         {
-            ConSoleLog("AdsArrayWithSoltId --- soltId:" + soltId);
+            ConSoleLog("AdsArrayWithSoltId --- soltId:" + slotId);
             return string.Empty;
         }
 
-        public void AdsEvent(string type, string _adsSoltid, string _adsName, string _level)
+        public void AdsEvent(string type, string _adsSlotid, string _adsName, string _level)
         {
             // Logged under the EventComplete label, so editor lines for both methods share that
             // prefix; _adsName is not logged.
             ConSoleLog(string.Format("EventComplete --- type：{0},_adsSoltid：{1},_level：{2}",
-                type, _adsSoltid, _level));
+                type, _adsSlotid, _level));
         }
 
-        public void AdsShowComplete(AdsType adsType, string adSoltName, string _adsSoltid, string _name)
+        public void AdsShowComplete(AdsType adsType, string adSlotName, string _adsSlotid, string _name)
         {
             ConSoleLog(string.Format("AdsShowComplete --- _adsSoltId：{0},_name：{1}",
-                _adsSoltid,_name));
+                _adsSlotid,_name));
         }
 
-        public bool CanPlayAdsOfType(string _adsSoltId, int _level)
+        public bool CanPlayAdsOfType(string _adsSlotId, int _level)
         {
             ConSoleLog(string.Format("CanPlayAdsOfType --- _adsSoltId：{0},_level：{1}",
-                _adsSoltId, _level));
+                _adsSlotId, _level));
             return false;
         }
 
@@ -50,10 +50,10 @@ namespace melnotra.datastatistics
         /// The Android version treats this second argument as the user name; here it is logged as
         /// _adsSoltid.
         /// </summary>
-        public void EventComplete(DataStatisticsType type, string _adsSoltid, string _level,string date)
+        public void EventComplete(DataStatisticsType type, string _adsSlotid, string _level,string date)
         {
             ConSoleLog(string.Format("EventComplete --- type：{0},_adsSoltid：{1},_level：{2}",
-                type, _adsSoltid, _level));
+                type, _adsSlotid, _level));
         }
 
         public void InitStatistics()

@@ -34,8 +34,8 @@ public static class AdsStrategyManager
         // and a ready network must exist.
         if (DataStatisticsManager.CanPlayAdsOfType("YOUR_INTER_PASS_SLOT_ID", AdsManager.userlevel))
         {
-            bool outtIsHHaveAds = false;
-            _outadsName = AdsManager.getShowAdsName(AdsType.Inter, "YOUR_INTER_PASS_SLOT_ID", "消灭杂草-插屏过关", out outtIsHHaveAds);
+            bool isHaveAds = false;
+            _outadsName = AdsManager.getShowAdsName(AdsType.Inter, "YOUR_INTER_PASS_SLOT_ID", "消灭杂草-插屏过关", out isHaveAds);
             if (!string.IsNullOrEmpty(_outadsName))  r = true;
         }
         return r;
@@ -130,12 +130,12 @@ public static class AdsStrategyManager
     private static bool ShowRwdInterJudge()
     {
 
-        bool _bllOpen = false;
+        bool _bOpen = false;
         if (DynamiPointUtils.bFirstLoadChapter && UserInfoUtils.userLevel >= 2)
         {
-            _bllOpen = true;
+            _bOpen = true;
         }
-        return _bllOpen;
+        return _bOpen;
     }
 
     public static bool ShowMandatoryInterJudge()

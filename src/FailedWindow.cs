@@ -28,10 +28,10 @@ public class FailedWindow : MenuWindow
     public override void OnLoad(object args)
     {
         base.OnLoad(args);
-        var v2 = base.SafeAreaContainer;
-        if (v2.offsetMin.y < 0)
+        var Rect_SafeAreaBg = base.SafeAreaContainer;
+        if (Rect_SafeAreaBg.offsetMin.y < 0)
         {
-            menuWindow.SetArea(new Vector2(v2.offsetMin.x, -v2.offsetMin.y),new Vector2());
+            menuWindow.SetArea(new Vector2(Rect_SafeAreaBg.offsetMin.x, -Rect_SafeAreaBg.offsetMin.y),new Vector2());
         }
 
 
@@ -64,15 +64,15 @@ public class FailedWindow : MenuWindow
     private string _adsId = string.Empty;
     private bool bHaveAds()
     {
-        bool ff = false;
-        bool bZero;
-        _adsId = AdsManager.getShowAdsName(AdsType.Reward,"REWARD_AD_SLOT_ID", "消灭杂草-激励复活", out bZero);
+        bool b_have = false;
+        bool isHaveAds;
+        _adsId = AdsManager.getShowAdsName(AdsType.Reward,"REWARD_AD_SLOT_ID", "消灭杂草-激励复活", out isHaveAds);
         if (!string.IsNullOrEmpty(_adsId))
         {
-            ff = true;
+            b_have = true;
         }
 
-        return ff;
+        return b_have;
     }
 
     /// <summary>

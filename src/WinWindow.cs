@@ -40,9 +40,9 @@ public class WinWindow : WindowView
     bool bHaveAds()
     {
         bool b_have = false;
-        bool beff;
+        bool isHaveAds;
         // Only a non-empty ad name counts as an available ad.
-        _adsId = AdsManager.getShowAdsName(AdsType.Reward, "YOUR_REWARD_AD_SLOT_ID", "消灭杂草-激励免广告",out beff);
+        _adsId = AdsManager.getShowAdsName(AdsType.Reward, "YOUR_REWARD_AD_SLOT_ID", "消灭杂草-激励免广告",out isHaveAds);
 
         if (!string.IsNullOrEmpty(_adsId))
         {

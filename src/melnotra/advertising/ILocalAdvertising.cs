@@ -16,7 +16,7 @@ namespace melnotra.advertising
         /// </summary>
         void DisplayAds(AdsType _adsType, string _adsData, Action<WatchState,bool> action);
         void RequestAds(string _adstype);
-        bool bHaveCache(AdsType _adsType, string _adstype);
+        bool bHaveCache(AdsType _adsType, string _adsData);
         void CachesRwdAds(AdsType _adsType, string _adsData);
     }
 }

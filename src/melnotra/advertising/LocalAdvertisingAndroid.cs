@@ -13,8 +13,8 @@ namespace melnotra.advertising
 
         void InitSdk()
         {
-            var andiodCLs = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            m_androidObj = andiodCLs.GetStatic<AndroidJavaObject>("currentActivity");
+            var androidCLs = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            m_androidObj = androidCLs.GetStatic<AndroidJavaObject>("currentActivity");
         }
 
         public LocalAdvertisingAndroid()
@@ -22,7 +22,7 @@ namespace melnotra.advertising
             InitSdk();
         }
 
-        public bool bHaveCache(AdsType _adsType, string _adstype)
+        public bool bHaveCache(AdsType _adsType, string _adsData)
         {
             // Codes sent to Java: 2 for interstitials, 1 for the listed reward slot, 0 otherwise.
             // The Inter check comes first, so an interstitial never sends 1.
@@ -31,12 +31,12 @@ namespace melnotra.advertising
             {
                 nType = 2;
             }
-            else if (_adstype.Equals("REWARD_SLOT_ID_PLACEHOLDER"))
+            else if (_adsData.Equals("REWARD_SLOT_ID_PLACEHOLDER"))
             {
                 nType = 1;
             }
 
-            return m_androidObj.Call<bool>("bHaveCaches", _adstype, nType);
+            return m_androidObj.Call<bool>("bHaveCaches", _adsData, nType);
         }
 
         public void CachesRwdAds(AdsType _adsType, string _adsData)

@@ -21,9 +21,9 @@ namespace melnotra.advertising
         /// Always reports no cache, so callers that check before showing never reach DisplayAds
         /// here.
         /// </summary>
-        public bool bHaveCache(AdsType _adsType, string _adstype)
+        public bool bHaveCache(AdsType _adsType, string _adsData)
         {
-            ConSoleLog(string.Format("AdsShowComplete --- _adsType：{0},_adstype：{1}", _adsType, _adstype));
+            ConSoleLog(string.Format("AdsShowComplete --- _adsType：{0},_adstype：{1}", _adsType, _adsData));
             return false;
         }
 

@@ -17,8 +17,8 @@ namespace melnotra.datastatistics
         /// </summary>
         void InitSdk()
         {
-            var andiodCLs = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            m_androidObj = andiodCLs.GetStatic<AndroidJavaObject>("currentActivity");
+            var androidCLs = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            m_androidObj = androidCLs.GetStatic<AndroidJavaObject>("currentActivity");
         }
 
         public LocalDataStatistics_Android()

@@ -31,11 +31,11 @@ public class BackgroundManager: MonoBehaviour
     {
         for (int i = 0; i < rectTransforms.Count; i++)
         {
-            AAA(rectTransforms[i]);
+            ScrollLoop(rectTransforms[i]);
         }
     }
 
-    private void AAA(RectTransform rect)
+    private void ScrollLoop(RectTransform rect)
     {
         float _dur = 0;
         var _value = Mathf.Abs(vector2_end.x);
@@ -47,7 +47,7 @@ public class BackgroundManager: MonoBehaviour
             // After reaching +width the panel jumps to -2*width and loops, which keeps the strip
             // seamless.
             rect.anchoredPosition = new Vector2(-vector2_end.x * 2, 0);
-            AAA(rect);
+            ScrollLoop(rect);
         });
     }
 

@@ -114,7 +114,7 @@ public class MapTestScreen : MonoBehaviour
         string arr = null;
 
         //是否垂直
-        bool bTuen = false;
+        bool bTurn = false;
 
         //数据处理
         string[] hang;//&分开横向
@@ -125,7 +125,7 @@ public class MapTestScreen : MonoBehaviour
 
             arr = map.map;
             //是否垂直
-            bTuen = map.turn.Equals(0);
+            bTurn = map.turn.Equals(0);
 
         //最外层  每一列  
         hang = arr.Split('&');
@@ -220,7 +220,7 @@ public class MapTestScreen : MonoBehaviour
                 int row = i / ibase;
                 // line alternates 0 and 1 by row when turn is 0, otherwise by column, and indexes
                 // LitFloor_Mat. With ibase 5 and i 7: row 1 gives 1, column 2 gives 0.
-                if (bTuen == true)
+                if (bTurn == true)
                 {
                     line = (i / ibase) % 2;
                     //行数&1==行数%2
@@ -264,7 +264,7 @@ public class MapTestScreen : MonoBehaviour
         /// Id 0 uses LitFloor[0], 1 to 4 use LitFloor[1], and anything else uses LitFloor[2]. Each
         /// prefab needs a "top" child with a MeshRenderer.
         /// </summary>
-        private void CreateFloor(Transform TF, int id, int id_1)
+        private void CreateFloor(Transform TF, int id, int line)
     {
         int idlit = 2;
         if (id == 0)
@@ -274,7 +274,7 @@ public class MapTestScreen : MonoBehaviour
 
         //创建地板颜色
         GameObject lit_floor_item = Instantiate(LitFloor[idlit]);
-        lit_floor_item.transform.Find("top").GetComponent<MeshRenderer>().material = LitFloor_Mat[id_1];
+        lit_floor_item.transform.Find("top").GetComponent<MeshRenderer>().material = LitFloor_Mat[line];
         lit_floor_item.name = idlit + "";
         // The world position is kept on parenting, then local position and scale are reset, so the
         // floor sits at the tile origin at unit scale.

@@ -9,7 +9,7 @@ public class Test : MonoBehaviour
     [SerializeField] private GameObject m_objGrass_1;
     [SerializeField] private GameObject m_objGrass;
     [SerializeField] private GameObject Flower;
-    MapCollector leveColl = new MapCollector();
+    MapCollector levelColl = new MapCollector();
     [SerializeField]
     private ButtonDownClick button;
 
@@ -51,7 +51,7 @@ public class Test : MonoBehaviour
         string arr = null;
 
         //是否垂直
-        bool bTuen = false;
+        bool bTurn = false;
 
         //数据处理
         string[] hang;//&分开横向
@@ -62,7 +62,7 @@ public class Test : MonoBehaviour
 
         arr = map.map;
         //是否垂直
-        bTuen = map.turn.Equals(0);
+        bTurn = map.turn.Equals(0);
 
         //最外层  每一列
         hang = arr.Split('&');

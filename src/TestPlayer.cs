@@ -58,7 +58,7 @@ public class TestPlayer : MonoBehaviour
        ChangeCentralAxis(transform_around);
     }
 
-    void Cn()
+    void ChangeAround()
     {
         if (transform_around.Equals(transform_around_tou))
         {
@@ -84,7 +84,7 @@ public class TestPlayer : MonoBehaviour
         }
         float baseP_tou = transform_around_tou.localPosition.x;
         float baseP_di = transform_around_di.localPosition.x;
-        int flsgN = IsR ? 1 : -1;
+        int flagN = IsR ? 1 : -1;
 
         body.rectTransform.DOSizeDelta(new Vector2(length, 7), timer).SetEase(Ease.Linear).OnUpdate(()=> 
         {
@@ -99,9 +99,9 @@ public class TestPlayer : MonoBehaviour
         }
         else
         {
-            transform_around_tou.DOLocalMoveX(baseP_tou + value_vertify * flsgN, timer).SetEase(Ease.Linear);
+            transform_around_tou.DOLocalMoveX(baseP_tou + value_vertify * flagN, timer).SetEase(Ease.Linear);
 
-            body.transform.DOLocalMoveX((baseP_di +( baseP_tou + value_vertify * flsgN)) / 2f, timer).SetEase(Ease.Linear);
+            body.transform.DOLocalMoveX((baseP_di +( baseP_tou + value_vertify * flagN)) / 2f, timer).SetEase(Ease.Linear);
         }
         _afterLength = length;
     }
@@ -134,5 +134,5 @@ public class TestPlayer : MonoBehaviour
         m_tfCentralAxis.DOMove(target_position, 1).SetEase(Ease.Linear);
     }
 
-    float _lengthCoun = -1f;
+    float _lengthCount = -1f;
 }

@@ -51,7 +51,6 @@ public class AdsHandleResult : MonoBehaviour
         // Milliseconds since 1970-01-01 taken as local time, so the result is local wall-clock
         // milliseconds rather than UTC.
         System.DateTime startTime = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1, 0, 0, 0, 0));
-        long t = (time.Ticks - startTime.Ticks) / 10000;
-        return t;
+        return (time.Ticks - startTime.Ticks) / 10000;
     }
 }

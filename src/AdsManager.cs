@@ -213,9 +213,9 @@ public static class AdsManager
         for (int i = 0; i < arr.Length; i++)
         {
             //具体类型的广告，判定是否可以播放
-            if (isHaveThisAds(adsType, (arr[i]).ToString(), _slotId))
+            if (isHaveThisAds(adsType, arr[i], _slotId))
             {
-                reStr = (arr[i]).ToString();
+                reStr = arr[i];
                 isHaveAds = true;
                 break;
             }

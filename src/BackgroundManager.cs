@@ -38,10 +38,9 @@ public class BackgroundManager: MonoBehaviour
     private void ScrollLoop(RectTransform rect)
     {
         float _dur = 0;
-        var _value = Mathf.Abs(vector2_end.x);
         // Duration scales with the remaining distance, so every panel moves at the same speed. A
         // full 3*width run takes m_fDur.
-        _dur = m_fDur * ((vector2_end.x - rect.anchoredPosition.x) / (_value * 3));
+        _dur = m_fDur * ((vector2_end.x - rect.anchoredPosition.x) / (Mathf.Abs(vector2_end.x) * 3));
         rect.DOAnchorPos(vector2_end, _dur).SetEase(Ease.Linear).OnComplete(() =>
         {
             // After reaching +width the panel jumps to -2*width and loops, which keeps the strip

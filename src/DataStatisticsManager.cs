@@ -48,8 +48,7 @@ public static class DataStatisticsManager
         // A null or empty policy string becomes null rather than an empty array. Network names are
         // separated by '&' in priority order.
         if (string.IsNullOrEmpty(_adsNameStr)) { return null; }
-        string[] arr = _adsNameStr.Split('&');
-        return arr;
+        return _adsNameStr.Split('&');
     }
 
     public static void AdsAllocationPolicy(string agenId)

@@ -33,8 +33,7 @@ public static class GameViewPresenters
     {
         if (!windowUI.ContainsKey(name))
         {
-            string str = UIManager.Main.PopupWindow(name);
-            windowUI.Add(name, str);
+            windowUI.Add(name, UIManager.Main.PopupWindow(name));
         }
     }
     public static void CloseWindow(string name,string dl = "")

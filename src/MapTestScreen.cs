@@ -86,9 +86,7 @@ public class MapTestScreen : MonoBehaviour
         mapJson_2 = JsonUtility.FromJson<MapJson>(textAssetMap_2.text);
         map_normal = mapJson;
         // Starts on the first level of the first file, so that file must hold at least one level.
-        MapData _data = map_normal.MapData[levelIndex];
-        
-        InitMap(_data);
+        InitMap(map_normal.MapData[levelIndex]);
             m_textLv_now.text = (levelIndex + 1) + "";
     }
 
@@ -183,9 +181,8 @@ public class MapTestScreen : MonoBehaviour
 
         //横轴格子数  hang[0].Split(',');的长
         int ibase = hang[0].Split(',').Length;
-        int litCount = idList.Count;
         //根据颜色种类 创建几种颜色的 链接真实的颜色的list
-        List<int> intQueueList = Algorithm.getlitIntbyDiff(0, litCount, 2);
+        List<int> intQueueList = Algorithm.getlitIntbyDiff(0, idList.Count, 2);
         //存链接 所有生成格子中的起点周围路面
         List<Transform> tfList = new List<Transform>();
 

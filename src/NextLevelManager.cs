@@ -24,9 +24,8 @@ public class NextLevelManager : MonoBehaviour
         // vector2s_start and vector2s_end need at least as many entries as transforms.
         for (int i = 0; i < transforms.Count; i++)
         {
-            int iIdx = i;
             transforms[i].localPosition = vector2s_start[i];
-            MoveAnimator(transforms[i], iIdx);
+            MoveAnimator(transforms[i], i);
         }
     }
     private void MoveAnimator(Transform tf, int idx)

@@ -103,9 +103,8 @@ public class Test : MonoBehaviour
 
         //横轴格子数  hang[0].Split(',');的长
         int ibase = hang[0].Split(',').Length;
-        int litCount = idList.Count;
         //根据颜色种类 创建几种颜色的 链接真实的颜色的list
-        List<int> intQueueList = Algorithm.getlitIntbyDiff(0, litCount, 2);
+        List<int> intQueueList = Algorithm.getlitIntbyDiff(0, idList.Count, 2);
 
                 for (int i = 0; i < idList.Count; i++)
                 {

@@ -86,9 +86,7 @@ public class MapTestScreen : MonoBehaviour
         mapJson_2 = JsonUtility.FromJson<MapJson>(textAssetMap_2.text);
         map_normal = mapJson;
         // Starts on the first level of the first file, so that file must hold at least one level.
-        MapData _data = map_normal.MapData[levelIndex];
-        
-        InitMap(_data);
+        InitMap(map_normal.MapData[levelIndex]);
             m_textLv_now.text = (levelIndex + 1) + "";
     }
 
@@ -114,7 +112,7 @@ public class MapTestScreen : MonoBehaviour
         string arr = null;
 
         //是否垂直
-        bool bTuen = false;
+        bool bTurn = false;
 
         //数据处理
         string[] hang;//&分开横向
@@ -125,7 +123,7 @@ public class MapTestScreen : MonoBehaviour
 
             arr = map.map;
             //是否垂直
-            bTuen = map.turn.Equals(0);
+            bTurn = map.turn.Equals(0);
 
         //最外层  每一列  
         hang = arr.Split('&');
@@ -183,9 +181,8 @@ public class MapTestScreen : MonoBehaviour
 
         //横轴格子数  hang[0].Split(',');的长
         int ibase = hang[0].Split(',').Length;
-        int litCount = idList.Count;
         //根据颜色种类 创建几种颜色的 链接真实的颜色的list
-        List<int> intQueueList = Algorithm.getlitIntbyDiff(0, litCount, 2);
+        List<int> intQueueList = Algorithm.getlitIntbyDiff(0, idList.Count, 2);
         //存链接 所有生成格子中的起点周围路面
         List<Transform> tfList = new List<Transform>();
 
@@ -220,7 +217,7 @@ public class MapTestScreen : MonoBehaviour
                 int row = i / ibase;
                 // line alternates 0 and 1 by row when turn is 0, otherwise by column, and indexes
                 // LitFloor_Mat. With ibase 5 and i 7: row 1 gives 1, column 2 gives 0.
-                if (bTuen == true)
+                if (bTurn == true)
                 {
                     line = (i / ibase) % 2;
                     //行数&1==行数%2
@@ -264,7 +261,7 @@ public class MapTestScreen : MonoBehaviour
         /// Id 0 uses LitFloor[0], 1 to 4 use LitFloor[1], and anything else uses LitFloor[2]. Each
         /// prefab needs a "top" child with a MeshRenderer.
         /// </summary>
-        private void CreateFloor(Transform TF, int id, int id_1)
+        private void CreateFloor(Transform TF, int id, int line)
     {
         int idlit = 2;
         if (id == 0)
@@ -274,7 +271,7 @@ public class MapTestScreen : MonoBehaviour
 
         //创建地板颜色
         GameObject lit_floor_item = Instantiate(LitFloor[idlit]);
-        lit_floor_item.transform.Find("top").GetComponent<MeshRenderer>().material = LitFloor_Mat[id_1];
+        lit_floor_item.transform.Find("top").GetComponent<MeshRenderer>().material = LitFloor_Mat[line];
         lit_floor_item.name = idlit + "";
         // The world position is kept on parenting, then local position and scale are reset, so the
         // floor sits at the tile origin at unit scale.

@@ -29,7 +29,7 @@ namespace PriviRio.UI
 		public override void OnLoad(object args = null)
 		{
 			base.OnLoad(args);
-			SetSafeAreaConntainer();
+			SetSafeAreaContainer();
 
 			var updaters = GetComponents<UIViewLangUpdater>();
 			foreach (var updater in updaters)
@@ -66,7 +66,7 @@ namespace PriviRio.UI
 			    return Screen.safeArea;
 		}
 
-		void SetSafeAreaConntainer()
+		void SetSafeAreaContainer()
         {
 			if (m_SafeAreaContainer == null)
 				return;
@@ -91,7 +91,7 @@ namespace PriviRio.UI
         #region Action buttons
 		public Common.LangSetting LangSetting => UIManager != null ? UIManager.LangSetting : null;
 
-		string actionBtnClickMsgFromat = "OnBtn{0}Click";
+		string actionBtnClickMsgFormat = "OnBtn{0}Click";
 		UIButton[] actionButtons = new UIButton[0];
 
         protected virtual UIButton[] GetActionButtons()
@@ -118,7 +118,7 @@ namespace PriviRio.UI
 			// A stripped name that is empty, such as a button named just "btn", stays empty.
 			if (btnName.Length > 0)
 				btnName = btnName.Substring(0, 1).ToUpper() + btnName.Substring(1, btnName.Length - 1);
-			string msgFunc = string.Format(actionBtnClickMsgFromat, btnName);
+			string msgFunc = string.Format(actionBtnClickMsgFormat, btnName);
 			SendMessage(msgFunc, SendMessageOptions.DontRequireReceiver);
 
 			if (target.PlayClickAudio)

@@ -63,31 +63,31 @@ namespace PriviRio.UI
         }
         #endregion
 
-        IEnumerator ToWaitForFramesDo(int frameCount , System.Action fuc)
+        IEnumerator ToWaitForFramesDo(int frameCount , System.Action func)
         {
             // A frameCount of 0 or less runs the action in the same frame the coroutine starts.
             while (frameCount-- > 0)
                 yield return null;
             
-            if (fuc != null)
-                fuc();
+            if (func != null)
+                func();
         }
 
-        protected void WaitForFramesDo(int frameCount = 1,System.Action fuc = null)
+        protected void WaitForFramesDo(int frameCount = 1,System.Action func = null)
         {
-            StartCoroutine(ToWaitForFramesDo(frameCount, fuc));
+            StartCoroutine(ToWaitForFramesDo(frameCount, func));
         }
 
-        IEnumerator ToWaitForSecondsDo(float seconds , System.Action fuc)
+        IEnumerator ToWaitForSecondsDo(float seconds , System.Action func)
         {
             yield return new WaitForSeconds(seconds);
-            if (fuc != null)
-                fuc();
+            if (func != null)
+                func();
         }
 
-        protected void WaitForSecondsDo(float seconds = 1f, System.Action fuc = null)
+        protected void WaitForSecondsDo(float seconds = 1f, System.Action func = null)
         {
-            StartCoroutine(ToWaitForSecondsDo(seconds, fuc));
+            StartCoroutine(ToWaitForSecondsDo(seconds, func));
         }
 
         //=================================================

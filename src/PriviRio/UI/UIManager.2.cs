@@ -239,8 +239,7 @@ namespace PriviRio.UI
                 return _messageTemplate;
 
             // Scrolling all templates in list to find as required
-            ViewTemplate result = ViewTemplates.Find((tmpl) => { return tmpl.name == tmplName; });
-            return result;
+            return ViewTemplates.Find((tmpl) => { return tmpl.name == tmplName; });
         }
         private ViewTemplate ViewTemplateOf(UIViewBase view)
         {
@@ -627,15 +626,13 @@ namespace PriviRio.UI
 
             for (int i = 0; i < windowList.Count; i++)
             {
-                int order = windowList[i].sortingOrder;
-                orders.Add(order);
+                orders.Add(windowList[i].sortingOrder);
                 views.Add(windowList[i].view.rectTransform);
             }
 
             for (int i = 0; i < widgetList.Count; i++)
             {
-                int order = widgetList[i].sortingOrder;
-                orders.Add(order);
+                orders.Add(widgetList[i].sortingOrder);
                 views.Add(widgetList[i].view.rectTransform);
             }
 

@@ -96,8 +96,7 @@ namespace PriviRio.UI
 
         protected virtual UIButton[] GetActionButtons()
         {
-			var result = GetComponentsInChildren<UIButton>(true);
-			return result;
+			return GetComponentsInChildren<UIButton>(true);
         }
 
 		/// <summary>

@@ -359,7 +359,7 @@ public static class DynamiPointUtils
     /// Maps the stage position to a difficulty: stages 0–1 are Simple, 2–3 Middle and 4 Diffic,
     /// matching the 2/2/1 draw order. Other ids leave the value unchanged.
     /// </summary>
-    public static void UpdateDymaicPointType()
+    public static void UpdateDynamicPointType()
     {
         switch (iDynamiPointId)
         {

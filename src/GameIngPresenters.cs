@@ -180,7 +180,7 @@ public static class GameIngPresenters
         if (DynamiPointUtils.isEndLv(out isEndLv, out chapterId))
             UserInfoUtils.userLevel ++;
         
-        DynamiPointUtils.UpdateDymaicPointType();
+        DynamiPointUtils.UpdateDynamicPointType();
         playerControll.ResetLength(true);
         GameIngUtils.isPlaying = false;
 

@@ -87,7 +87,7 @@ public class GameView : MonoBehaviour
             user.Save();
         }
         // Runs before the user model is registered with GameContext.
-        DynamiPointUtils.UpdateDymaicPointType();
+        DynamiPointUtils.UpdateDynamicPointType();
         GameContext.Inst.RegisterModel<UserModel>(ModelConsts.USER_MODEL, user);
 
         window.Init();

@@ -66,7 +66,7 @@ public static class GameIngPresenters
     /// </summary>
     public static void ShowWinDH(System.Action action = null)
     {
-        var a = new System.Action(() =>
+        var action_win = new System.Action(() =>
         {
           for (int i = 0; i < GameIngUtils.transforms_flower.Count; i++)
           {
@@ -76,7 +76,7 @@ public static class GameIngPresenters
         });
             
 
-        ingView.Win(a);//保底游戏结束
+        ingView.Win(action_win);//保底游戏结束
       
 
     }
@@ -120,7 +120,7 @@ public static class GameIngPresenters
     /// 上升分数
     /// </summary>
     /// <param name="_add"></param>
-    public static void UpadteScore(int _add)
+    public static void UpdateScore(int _add)
     {
         // A running score tween is completed first, so the target is computed from the score that
         // includes every earlier addition.
@@ -139,7 +139,7 @@ public static class GameIngPresenters
         tween_score = DOTween.To(() => ingView.Score
         , (v) =>
         {
-            ingView.Score = (int)v;
+            ingView.Score = v;
         }, _origin, 0.01f).OnComplete(() => tween_score = null);
     }
     private static Tween tween_score = null;
@@ -159,11 +159,11 @@ public static class GameIngPresenters
     /// <summary>
     /// 中心轴移动
     /// </summary>
-    /// <param name="vector3"></param>
+    /// <param name="tf_target"></param>
     /// <param name="_speed"></param>
-    public static void UpdateCentralAxis(Transform vector3, float _speed = .5f)
+    public static void UpdateCentralAxis(Transform tf_target, float _speed = .5f)
     {
-        ingView.UpdateCentralAxis(vector3, _speed);
+        ingView.UpdateCentralAxis(tf_target, _speed);
     }
 
     /// <summary>
@@ -323,10 +323,10 @@ public static class GameIngPresenters
     public static void SeedGrowDH(Transform tf_start, Grass tf_end)
     {
         GameObject obj = CreateSeedAt(tf_start); 
-        MoveTo _Tmp = obj.GetComponent<MoveTo>();
-        _Tmp.transform.GetComponentInChildren<Animator>().SetBool("move", true);
-        _Tmp.transform.SetParent(tf_end.transform, true);
-         _Tmp.MoveTodh(Vector3.zero, true, () =>
+        MoveTo _moveTo = obj.GetComponent<MoveTo>();
+        _moveTo.transform.GetComponentInChildren<Animator>().SetBool("move", true);
+        _moveTo.transform.SetParent(tf_end.transform, true);
+         _moveTo.MoveTodh(Vector3.zero, true, () =>
          {
              GameObject.Destroy(obj);
              tf_end.propType = PropType.Floor;
@@ -355,9 +355,6 @@ public static class GameIngPresenters
     {
         StoneOther();
 
-        float f1 = 0;
-        f1 = GameIngUtils.player_speed;
-
 
         // Kept in a static field so that StoneOther can end the slowdown early and run the same
         // clean-up.
@@ -377,7 +374,7 @@ public static class GameIngPresenters
         tween_stone = DOTween.To(() => GameIngUtils.iplayer_speed, (v) =>
         {
             GameIngUtils.iplayer_speed = v;
-        }, f1, 0.3f).OnComplete(() =>
+        }, GameIngUtils.player_speed, 0.3f).OnComplete(() =>
         {
             action_end_stone();
             action_end_stone = null;
@@ -464,14 +461,14 @@ public static class GameIngPresenters
     }
 
     /// <summary>
-    /// 根据地图ID生成地图数据 bFrist是否是第一次打开游戏（加时间）
+    /// 根据地图ID生成地图数据 bFirst是否是第一次打开游戏（加时间）
     /// </summary>
-    /// <param name="bFrist"></param>
-    public static void LoadMap(bool bFrist = true,bool isOverChapter = false)
+    /// <param name="bFirst"></param>
+    public static void LoadMap(bool bFirst = true,bool isOverChapter = false)
     {
-        // Both arguments except bFrist are ignored; the map is picked by the current dynamic point
+        // Both arguments except bFirst are ignored; the map is picked by the current dynamic point
         // id.
         MapData mapData = DynamiPointUtils.mapDatas_now[DynamiPointUtils.iDynamiPointId];
-        ingView.InitMap(mapData, bFrist);
+        ingView.InitMap(mapData, bFirst);
     }
 }

@@ -203,7 +203,7 @@ public class Grass : MonoBehaviour
                 gameObject.GetComponent<CapsuleCollider>().enabled = false;
                 // A broken stone gives 40 points, and CreateAddLbl doubles that to 80 in fever
                 // mode.
-                GameIngPresenters.CreateAddLbl(transform, 40, new Color(251f / 255, 195f / 255, 50f / 255),()=> GameIngPresenters.UpadteScore(40));
+                GameIngPresenters.CreateAddLbl(transform, 40, new Color(251f / 255, 195f / 255, 50f / 255),()=> GameIngPresenters.UpdateScore(40));
                 GameIngView.I.Shake();
 
                 // In fever mode the player does not slow down after breaking a stone.
@@ -225,7 +225,7 @@ public class Grass : MonoBehaviour
                 // Any state other than Stone or Grass is treated here as an eatable flower.
                 if (isOther)
                     return;
-                GameIngPresenters.CreateAddLbl(transform, 50, new Color(54f / 255, 53f / 255, 58f / 255), () => GameIngPresenters.UpadteScore(50));
+                GameIngPresenters.CreateAddLbl(transform, 50, new Color(54f / 255, 53f / 255, 58f / 255), () => GameIngPresenters.UpdateScore(50));
                 TapticManager.Impact(ImpactFeedback.Medium);
                 gameObject.GetComponent<CapsuleCollider>().enabled = false;
 
@@ -308,7 +308,7 @@ public class Grass : MonoBehaviour
     /// </summary>
     private void GrassOut(SmallGrass smallGrass)
     {
-        GameIngPresenters.CreateAddLbl(transform, 10,new Color(54f/255,53f/255,58f/255),()=>GameIngPresenters.UpadteScore(10));
+        GameIngPresenters.CreateAddLbl(transform, 10,new Color(54f/255,53f/255,58f/255),()=>GameIngPresenters.UpdateScore(10));
         // Light haptic feedback is limited to once every 0.3 s when many blades are cut quickly.
         if (Time.realtimeSinceStartup - lasetImpactTime > .3f)
         {

@@ -196,8 +196,8 @@ public class GameTests : StandInTest
         GameIngView.I.InitMap(DynamiPointUtils.getMapdata(1, 3));
         Host.Run(4);
         int score = GameIngView.I.Score;
-        GameIngPresenters.UpadteScore(10);                         // two additions in one frame both count
-        GameIngPresenters.UpadteScore(40);
+        GameIngPresenters.UpdateScore(10);                         // two additions in one frame both count
+        GameIngPresenters.UpdateScore(40);
         Host.Step(2);
         Assert.Equal(score + 50, GameIngView.I.Score);
         Assert.True(Host.Click("BtnStart"));

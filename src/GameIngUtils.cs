@@ -29,7 +29,7 @@ public static class GameIngUtils
 
     public static int iRebirthNum = 0;
 
-    private static Transform vector3_start = null;
+    private static Transform tf_start = null;
 
     private static List<Transform> _transforms_flower = new List<Transform>();
     public static List<Transform> transforms_flower
@@ -43,9 +43,9 @@ public static class GameIngUtils
     {
         _transforms_flower = new List<Transform>(tf);
     }
-    public static void SetV3Start(Transform _start)
+    public static void SetTFStart(Transform _start)
     {
-        vector3_start = _start;
+        tf_start = _start;
     }
 
     /// <summary>
@@ -136,22 +136,22 @@ public static class GameIngUtils
         }
     }
 
-    public static Transform v3StartPos
+    public static Transform tfStartPos
     {
         get
         {
-            return vector3_start;
+            return tf_start;
         }
     }
 
     /// <summary>
     /// 判断中轴
     /// </summary>
-    public static void ChangeCentralAxis(Transform tf_touch, out bool bFailed)
+    public static void ChangeCentralAxis(Transform tf_touch, out bool bSuccess)
     {
-        bool isout= isOutView(tf_touch);
-        bFailed = isout;
-        if(!isout)
+        bool isOver= isOverTile(tf_touch);
+        bSuccess = isOver;
+        if(!isOver)
         {
             GameIngPresenters.Failed();
             return;
@@ -159,11 +159,9 @@ public static class GameIngUtils
         GameIngPresenters.UpdateCentralAxis(tf_touch, .5f);
     }
 
-    public static Vector3 getOffect(Transform tf_touch)
+    public static Vector3 getOffset(Transform tf_touch)
     {
-        Vector3 a = new Vector3(0, 0.9f,89.9f);
-        Vector3 b = tf_touch.position;
-        return a - b;
+        return new Vector3(0, 0.9f,89.9f) - tf_touch.position;
     }
 
     public static void SetFeverState()
@@ -177,14 +175,14 @@ public static class GameIngUtils
     /// Projects the touch onto the screen and casts from the main camera at a fixed depth of 100;
     /// only a hit on layer 11 counts.
     /// </summary>
-    public static bool isOutView(Transform tf_touch)
+    public static bool isOverTile(Transform tf_touch)
     {
         var now_point =Camera.main.WorldToScreenPoint(tf_touch.position);
         now_point.z = 100;
-        RaycastHit hult;
-        if (Physics.Raycast(Camera.main.ScreenPointToRay(now_point), out hult))
+        RaycastHit hit;
+        if (Physics.Raycast(Camera.main.ScreenPointToRay(now_point), out hit))
         {
-            if(hult.transform.gameObject.layer.Equals(11))
+            if(hit.transform.gameObject.layer.Equals(11))
                 return true;
         }
         return false;
@@ -194,10 +192,8 @@ public static class GameIngUtils
     {
         Vector3 point_start;
         point_start = new Vector3();
-        float minx = UnityEngine.Random.Range(vector_min.x, vector_max.x);
-        float miny = UnityEngine.Random.Range(vector_min.y, vector_max.y);
-        point_start.x = minx;
-        point_start.y = miny;
+        point_start.x = UnityEngine.Random.Range(vector_min.x, vector_max.x);
+        point_start.y = UnityEngine.Random.Range(vector_min.y, vector_max.y);
         return point_start;
     }
 
@@ -232,19 +228,19 @@ public static class GameIngUtils
                 {
                     right = -right;
                 }
-                var grass_t = GetVector3_l(grass, left, right);
-                if (_dicGrassPos.ContainsKey(grass_t))
+                var pos_t = GetVector3_l(grass, left, right);
+                if (_dicGrassPos.ContainsKey(pos_t))
                 {
-                    if (!resLit.Contains(_dicGrassPos[grass_t]))
+                    if (!resLit.Contains(_dicGrassPos[pos_t]))
                     {
-                        resLit.Add(_dicGrassPos[grass_t]);
+                        resLit.Add(_dicGrassPos[pos_t]);
                     }
                 }
             }
             else
             {
-                var list = UnityEngine.Random.Range(0, grass_lit.Count);
-                var dizhi = GetVector3(grass_lit[list]);
+                var idx = UnityEngine.Random.Range(0, grass_lit.Count);
+                var dizhi = GetVector3(grass_lit[idx]);
                 if (_dicGrassPos.ContainsKey(dizhi))
                 {
                     if (!resLit.Contains(_dicGrassPos[dizhi]))
@@ -265,8 +261,8 @@ public static class GameIngUtils
     public static Vector3 GetVector3_l(Grass grass, int left, int right)
     {
         var v3 = grass.transform.parent.localPosition;
-        v3.x = v3.x + left * 44;
-        v3.y = v3.y - right * 44;
+        v3.x = v3.x + left * GameIngView.gridValue;
+        v3.y = v3.y - right * GameIngView.gridValue;
         return v3;
     }
 

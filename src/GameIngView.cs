@@ -84,7 +84,7 @@ public class GameIngView : ScreenView
     public Vector2 max_rect;
     public Transform m_tfLabelPar;
     private Vector3 normal_v3;
-    private const float gridValue = 44f;
+    public const float gridValue = 44f;
     private CanvasGroup canvasGroup;
     private System.Action action_timer;
     public System.Action action_length;
@@ -740,7 +740,7 @@ public class GameIngView : ScreenView
     }
 
     /// <summary>
-    /// Pans the board so the target lands on v3StartPos. Any running pan is killed first, so the
+    /// Pans the board so the target lands on tfStartPos. Any running pan is killed first, so the
     /// latest call always wins.
     /// </summary>
     public void UpdateCentralAxis(Transform vector3 ,float speed = 0.05f , System.Action action = null)
@@ -749,7 +749,7 @@ public class GameIngView : ScreenView
 
         var _v3 = vector3_end.position;
 
-        Vector3 _off = GameIngUtils.v3StartPos.position - _v3;
+        Vector3 _off = GameIngUtils.tfStartPos.position - _v3;
 
         if (null != tween_move_pos)
         {
@@ -778,7 +778,7 @@ public class GameIngView : ScreenView
 
         var _v3 = vector3_end.position;
 
-        Vector3 _off = GameIngUtils.v3StartPos.position - _v3;
+        Vector3 _off = GameIngUtils.tfStartPos.position - _v3;
 
         if (null != tween_move_pos)
         {

@@ -63,7 +63,7 @@ public class PlayerControll : MonoBehaviour
     {
         GameIngUtils.iplayer_speed = 3;
         transform_around = transform_around_tou;
-        GameIngUtils.SetV3Start(GameIngView.I.m_tfCenter);
+        GameIngUtils.SetTFStart(GameIngView.I.m_tfCenter);
     }
     List<float> xLimit;
     List<float> yLimit;

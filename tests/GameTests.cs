@@ -236,7 +236,7 @@ public class GameTests : StandInTest
         Assert.Equal(3, Saved().level);
         // The next round's first level plays: a tap while the far end is over a tile swaps onto it and cuts there.
         PlayerControll bar = GameIngPresenters.playerControll;
-        Assert.True(RunUntil(() => GameIngUtils.bCanClick && GameIngUtils.isOutView(bar.transform_end), 3));
+        Assert.True(RunUntil(() => GameIngUtils.bCanClick && GameIngUtils.isOverTile(bar.transform_end), 3));
         int grass = GameIngUtils.grassCnt;
         Assert.True(Host.Click("TapArea"));
         Assert.True(RunUntil(() => GameIngUtils.grassCnt < grass, 1));

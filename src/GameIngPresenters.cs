@@ -295,7 +295,7 @@ public static class GameIngPresenters
         obj.transform.position = _vector3_world;
         obj.transform.localPosition = new Vector3(obj.transform.localPosition.x, obj.transform.localPosition.y,-8000);
 
-        ingView.ShowLableDH( _num,obj,cl,action);
+        ingView.ShowLabelDH( _num,obj,cl,action);
     }
 
     public static GameObject CreateFlowerAt(Transform tf)

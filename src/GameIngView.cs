@@ -92,8 +92,8 @@ public class GameIngView : ScreenView
     [SerializeField]
     private GameObject m_btnStart;
     public Transform transform_endPos;
-    private System.Action action_mmm;
-    private System.Action action_ppd;
+    private System.Action action_moveEnd;
+    private System.Action action_waitMoveEnd;
     private bool bLoadOk;
 
     /// <summary>
@@ -149,16 +149,16 @@ public class GameIngView : ScreenView
         };
 
         // Retries every 0.5 s until the board has been still for about half a second (see
-        // isMoveIng), then runs action_mmm once.
-        action_ppd = () =>
+        // isMoveIng), then runs action_moveEnd once.
+        action_waitMoveEnd = () =>
         {
 
             if (!isMoveIng)
             {
-                action_mmm();
+                action_moveEnd();
                 return;
             }
-            TimerEventManager.I.AddEvent(0.5f, action_ppd);
+            TimerEventManager.I.AddEvent(0.5f, action_waitMoveEnd);
         };
         buttonDownClick.action_down = () =>
         {
@@ -265,8 +265,7 @@ public class GameIngView : ScreenView
     {
         // Arms the speed-up flag after a random 5–10 s. Clearing bLoadOk makes this happen only
         // once per loaded map, even if the start path runs again.
-        float _timer = Random.Range(5f, 10f);
-        TimerEventManager.I.AddEvent(_timer, action_timer);
+        TimerEventManager.I.AddEvent(Random.Range(5f, 10f), action_timer);
         bLoadOk = false;
     }
 
@@ -386,15 +385,14 @@ public class GameIngView : ScreenView
             Destroy(layoutGroup.transform.GetChild(i).gameObject);
         }
         layoutGroup.transform.DetachChildren();
-        string str_ = map.map;
         // A turn value of 0 alternates the tile image by row; any other value alternates it by
         // column.
         bool _bNorUL = 0.Equals(map.turn);
         // Rows are separated by '&' and cells by ','. A cell is either a plain number, or
         // "number_tag" optionally followed by "_z" (centre) or "_e" (end). Tag "f" marks a flower
         // tile and tag "e" marks the end. In two-part cells, any other tag marks the centre.
-        string[] _list_str = str_.Split('&');
-        int _oi = -1;   //center
+        string[] _list_str = map.map.Split('&');
+        int _iCenter_idx = -1;   //center
         int _iCenterX_idx = 0, _iCenterY_idx = 0;
 
         int _end_x = -1, _end_y = -1;
@@ -417,35 +415,35 @@ public class GameIngView : ScreenView
                 }
 
                 //for map line
-                string[] _list_chlildren = _list_[i].Split('_');
+                string[] _list_children = _list_[i].Split('_');
 
-                if (_list_chlildren.Length > 1)
+                if (_list_children.Length > 1)
                 {
                     
-                    int _num = int.Parse(_list_chlildren[0]);
-                    string _str_lit = _list_chlildren[1];
+                    int _num = int.Parse(_list_children[0]);
+                    string _str_lit = _list_children[1];
                     list_map.Add(_num);
-                    if (_list_chlildren.Length.Equals(3))
+                    if (_list_children.Length.Equals(3))
                     {
-                        if (_list_chlildren[2].Equals("z"))
+                        if (_list_children[2].Equals("z"))
                         {
-                            _oi = list_map.Count-1;
+                            _iCenter_idx = list_map.Count-1;
                             _iCenterY_idx = j;
                             _iCenterX_idx = i;
                         }
-                        else if (_list_chlildren[2].Equals("e"))
+                        else if (_list_children[2].Equals("e"))
                         {
-                            //falg finish
+                            //flag finish
                             _end_y = j;
                             _end_x = i;
                         }
-                        if (_list_chlildren[1].Equals("f"))
+                        if (_list_children[1].Equals("f"))
                         {
                             list_lf.Add(list_map.Count - 1);
                         }
                         else if (_str_lit.ToLower().Equals("e"))
                         {
-                            //falg finish
+                            //flag finish
                             _end_y = j;
                             _end_x = i;
                         }
@@ -458,13 +456,13 @@ public class GameIngView : ScreenView
                         }
                         else if (_str_lit.ToLower().Equals("e"))
                         {
-                            //falg finish
+                            //flag finish
                             _end_y = j;
                             _end_x = i;
                         }
                         else
                         {
-                            _oi = list_map.Count - 1;
+                            _iCenter_idx = list_map.Count - 1;
                             _iCenterY_idx = j;
                             _iCenterX_idx = i;
                         }
@@ -486,9 +484,7 @@ public class GameIngView : ScreenView
 
         grass_lit = new List<Grass>();
 
-        int _count_map = list_map.Count;
-         
-        Algorithm.getlitIntbyDiff(0, _count_map,2);
+        Algorithm.getlitIntbyDiff(0, list_map.Count,2);
 
         List<Transform> list_tf = new List<Transform>();
         int _idx = 0;
@@ -499,7 +495,6 @@ public class GameIngView : ScreenView
         for (int i = 0; i < list_map.Count; i++)
         {
             GameObject _obj = null;
-            int _index = i;
             // A value of -1 leaves the cell empty, and 9 places a stone. Every other value is a
             // grass tile whose number selects its image.
             if (!list_map[i].Equals(-1))
@@ -555,7 +550,7 @@ public class GameIngView : ScreenView
                     });
                 }
 
-                if (list_lf.Contains(_index))
+                if (list_lf.Contains(i))
                 {
                     list_tf.Add(_grass.transform);
                 }
@@ -564,7 +559,7 @@ public class GameIngView : ScreenView
 
         // Offset to the end tile, used by Win to pan the board there. It falls back to the centre
         // alone when no end tile was found (-1).
-        v3_endMoveIng = GetOffect(_iCenterY_idx, _iCenterX_idx, _end_y, _end_x);
+        v3_endMoveIng = GetOffset(_iCenterY_idx, _iCenterX_idx, _end_y, _end_x);
         
         GameIngUtils.AddFlowerTF(list_tf);
         
@@ -652,7 +647,7 @@ public class GameIngView : ScreenView
     }
 
     //获取偏移量
-    Vector3 GetOffect(int _icenter_x,int _icenter_y,int _end_x,int _end_y)
+    Vector3 GetOffset(int _icenter_x,int _icenter_y,int _end_x,int _end_y)
     {
         Vector3 _v3 = new Vector3();
         _v3.z = 0;
@@ -722,7 +717,7 @@ public class GameIngView : ScreenView
             return false;
         } }
 
-    Transform vector3_end;
+    Transform tf_end;
     Tween tween_move_pos;
     Vector3 vector3_posend;
 
@@ -743,11 +738,11 @@ public class GameIngView : ScreenView
     /// Pans the board so the target lands on tfStartPos. Any running pan is killed first, so the
     /// latest call always wins.
     /// </summary>
-    public void UpdateCentralAxis(Transform vector3 ,float speed = 0.05f , System.Action action = null)
+    public void UpdateCentralAxis(Transform tf_target ,float speed = 0.05f , System.Action action = null)
     {
-        vector3_end = vector3;
+        tf_end = tf_target;
 
-        var _v3 = vector3_end.position;
+        var _v3 = tf_end.position;
 
         Vector3 _off = GameIngUtils.tfStartPos.position - _v3;
 
@@ -772,11 +767,11 @@ public class GameIngView : ScreenView
     /// <summary>
     /// Same pan as UpdateCentralAxis, but without the per-frame update hook.
     /// </summary>
-    public void UpdateCentralAxis_R(Transform vector3, float speed = 0.05f, System.Action action = null)
+    public void UpdateCentralAxis_R(Transform tf_target, float speed = 0.05f, System.Action action = null)
     {
-        vector3_end = vector3;
+        tf_end = tf_target;
 
-        var _v3 = vector3_end.position;
+        var _v3 = tf_end.position;
 
         Vector3 _off = GameIngUtils.tfStartPos.position - _v3;
 
@@ -909,7 +904,7 @@ public class GameIngView : ScreenView
     /// 地图动画显示 1
     /// </summary>
     /// <param name="num"></param>
-    public void ShowLableDH_1(int num,GameObject goo,Color _color)
+    public void ShowLabelDH_1(int num,GameObject goo,Color _color)
     {
         Text _text_lbl = goo.GetComponent<Text>();
         _text_lbl.fontSize = 60;
@@ -926,14 +921,14 @@ public class GameIngView : ScreenView
     /// 地图动画显示
     /// </summary>
     /// <param name="num"></param>
-    public void ShowLableDH(int num, GameObject goo, Color _color, System.Action action = null)
+    public void ShowLabelDH(int num, GameObject goo, Color _color, System.Action action = null)
     {
         Text _text_lbl = goo.GetComponent<Text>();
         _text_lbl.fontSize = 80;
         // Pooled labels may return faded, so alpha is reset to 1 before reuse.
-        Color _ccc = _text_lbl.color;
-        _ccc.a = 1;
-        _text_lbl.color = _ccc;
+        Color _lblColor = _text_lbl.color;
+        _lblColor.a = 1;
+        _text_lbl.color = _lblColor;
         _text_lbl.text = string.Format("+{0}", num);
 
         // The label flies to 50 units below the score text, fades over 0.2 s, and is returned to

@@ -50,14 +50,14 @@ public class PlayerControll : MonoBehaviour
     float _fbasebody = 0;
     [SerializeField]
     float _ftarget = 0;
-    float _fTimeDelate = 0;
+    float _fTimeDelta = 0;
     [SerializeField]
     float _ftitlevalue = 20;
     /// <summary>
     /// -1 means no length change has happened since the last reset; the first UpdatePlayer after
     /// that skips the distance tween.
     /// </summary>
-    float _lengthCoun = -1;
+    float _lengthCount = -1;
     float _baseDis = 2.85f;
     private void Start()
     {
@@ -174,7 +174,7 @@ public class PlayerControll : MonoBehaviour
 
 
             //切换直冷动画效果
-            PlayeLZldh(_state);
+            PlayLZldh(_state);
         }
     }
 
@@ -217,7 +217,7 @@ public class PlayerControll : MonoBehaviour
     {
         UpdatePlayer(0, 0.1f, true, isWin);
         _afterLength = 0f;
-        _lengthCoun = -1;
+        _lengthCount = -1;
         isPlaying = false;
         transform_around = transform_around_tou;
         aroundSelf_tou.transform.localPosition = Vector3.zero;
@@ -227,7 +227,7 @@ public class PlayerControll : MonoBehaviour
     public void ResetInfo()
     {
         _afterLength = 0f;
-        _lengthCoun = -1;
+        _lengthCount = -1;
         isPlaying = false;
         transform_around = transform_around_tou;
         body.transform.localPosition = Vector3.zero;
@@ -246,7 +246,7 @@ public class PlayerControll : MonoBehaviour
     }
 
     #region 动画
-    public void PlayeLZldh(int id)
+    public void PlayLZldh(int id)
     {
     }
 
@@ -299,27 +299,23 @@ public class PlayerControll : MonoBehaviour
         {
             return;
         }
-        float vuue = 160;
+        float baseLength = 160;
         image_di.sprite = length.Equals(300) ? sprites[1]: sprites[0];
         image_tou.sprite = length.Equals(300) ? sprites[1]: sprites[0];
         m_objTouLG.SetActive(!length.Equals(300));
         m_objDiLG.SetActive(!length.Equals(300));
         if (!isReset)
         {
-            if (!_lengthCoun.Equals(-1))
+            if (!_lengthCount.Equals(-1))
             {
                 // A length of 300 widens the distance by 1.07; any other length narrows it by
                 // 1.07.
                 float _dis_change = length.Equals(300) ? 1.07f : -1.07f;
-                System.Action action = () =>
-                {
-                    GameIngPresenters.ChangeDis(_dis_change, timer);
-                };
                 StartCoroutine(GameIngView.I.StopTween(timer));
-                action();
+                GameIngPresenters.ChangeDis(_dis_change, timer);
             }
-            // With vuue = 160, length 161 gives a _lengthCoun of 1.
-            _lengthCoun = (length - 1) / vuue;
+            // With baseLength = 160, length 161 gives a _lengthCount of 1.
+            _lengthCount = (length - 1) / baseLength;
 
             Vector3 post_target = transform_around_di.localPosition;
             bool IsR = post_target.x.Equals(0);
@@ -329,21 +325,21 @@ public class PlayerControll : MonoBehaviour
             }
             float baseP_tou = transform_around_tou.localPosition.x;
             float baseP_di = transform_around_di.localPosition.x;
-            int flsgN = IsR ? 1 : -1;
+            int flagN = IsR ? 1 : -1;
             // Example: going from 120 to 300 moves the free end by 180, and the body centre moves
             // to the midpoint of the two ends.
-            float value_vertify = length - _afterLength;
+            float value_diff = length - _afterLength;
             if (null != transform_around)
             {
                 if (transform_around.Equals(transform_around_tou))
                 {
-                    transform_around_di.DOLocalMoveX(baseP_di + value_vertify, timer).SetEase(Ease.Linear);
-                    body.transform.DOLocalMoveX((baseP_di + value_vertify + baseP_tou) / 2f, timer).SetEase(Ease.Linear);
+                    transform_around_di.DOLocalMoveX(baseP_di + value_diff, timer).SetEase(Ease.Linear);
+                    body.transform.DOLocalMoveX((baseP_di + value_diff + baseP_tou) / 2f, timer).SetEase(Ease.Linear);
                 }
                 else
                 {
-                    transform_around_tou.DOLocalMoveX(baseP_tou + value_vertify * flsgN, timer).SetEase(Ease.Linear);
-                    body.transform.DOLocalMoveX((baseP_di + (baseP_tou + value_vertify * flsgN)) / 2f, timer).SetEase(Ease.Linear);
+                    transform_around_tou.DOLocalMoveX(baseP_tou + value_diff * flagN, timer).SetEase(Ease.Linear);
+                    body.transform.DOLocalMoveX((baseP_di + (baseP_tou + value_diff * flagN)) / 2f, timer).SetEase(Ease.Linear);
                 }
             }
             _afterLength = length;
@@ -389,20 +385,20 @@ public class PlayerControll : MonoBehaviour
     /// </summary>
     private void LengthChange(bool _bReset)
     {
-        float _fsizee = body.rectTransform.sizeDelta.x;
-        float _fdy = body.transform.localPosition.x;
+        float _fsize = body.rectTransform.sizeDelta.x;
+        float _fdx = body.transform.localPosition.x;
         if (_bReset)
         {
             collider_box.center = new Vector3(0, 0, 30);
             collider_box.size = new Vector3(0, 20, 10);
             return;
         }
-        collider_box.center = new Vector3(_fdy, 0, 30);
-        collider_box.size = new Vector3(_fsizee, 20, 10);
+        collider_box.center = new Vector3(_fdx, 0, 30);
+        collider_box.size = new Vector3(_fsize, 20, 10);
     }
     float afterLength;
-    float leftOffect;
-    float rightOffect;
+    float leftOffset;
+    float rightOffset;
     float _afterLength = 0f;
     Tween t_top;
     Tween t_di;

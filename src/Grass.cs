@@ -27,7 +27,7 @@ public class Grass : MonoBehaviour
 
     public PosCompare m_tfPosCompare;
 
-    private bool grss_out;
+    private bool grass_out;
     private GameObject m_objFloor;
     private static System.Action action_end_stone;
     private GameObject obj_grass;
@@ -88,7 +88,7 @@ public class Grass : MonoBehaviour
                 if (null != GameIngView.I.action_length)
                     GameIngView.I.action_length();
             }
-            if (!grss_out)
+            if (!grass_out)
             {
                 propType = PropType.Grass;
             }
@@ -113,7 +113,6 @@ public class Grass : MonoBehaviour
     private List<Sprite> litBg = null;
     private void Start()
     {
-        litBg = new List<Sprite>();
         litBg = new List<Sprite>(PublicPropertyManager.I.litGrassBg);
     }
 
@@ -240,7 +239,7 @@ public class Grass : MonoBehaviour
                     m_objFloor = null;  //销毁花朵
                 }
 
-                if (!grss_out)
+                if (!grass_out)
                 {
                     // Loops a fixed number of times and always cuts index 0, because GrassOut
                     // removes that blade from the list on each pass.
@@ -261,14 +260,12 @@ public class Grass : MonoBehaviour
     /// </summary>
     public void StoneCollider(System.Action action = null)
     {
-        float f1 = 0;
-        f1 = GameIngUtils.player_speed;
         GameIngUtils.UpdateEnable();
         GameIngUtils.iplayer_speed = 4;
         tween_stone=DOTween.To(() => GameIngUtils.iplayer_speed, (v) =>
         {
             GameIngUtils.iplayer_speed = v;
-        }, f1, 0.3f).OnComplete(() =>
+        }, GameIngUtils.player_speed, 0.3f).OnComplete(() =>
         {
             tween_stone = null;
             if (null != action)
@@ -302,7 +299,7 @@ public class Grass : MonoBehaviour
         GameIngView.I.feverState = true;
     }
 
-    private float lasetImpactTime;
+    private float lastImpactTime;
     /// <summary>
     /// 把草砍掉
     /// </summary>
@@ -310,9 +307,9 @@ public class Grass : MonoBehaviour
     {
         GameIngPresenters.CreateAddLbl(transform, 10,new Color(54f/255,53f/255,58f/255),()=>GameIngPresenters.UpdateScore(10));
         // Light haptic feedback is limited to once every 0.3 s when many blades are cut quickly.
-        if (Time.realtimeSinceStartup - lasetImpactTime > .3f)
+        if (Time.realtimeSinceStartup - lastImpactTime > .3f)
         {
-            lasetImpactTime = Time.realtimeSinceStartup;
+            lastImpactTime = Time.realtimeSinceStartup;
             TapticManager.Impact(ImpactFeedback.Light);
         }
         
@@ -337,7 +334,7 @@ public class Grass : MonoBehaviour
             GameIngUtils.RemoveGrass(this);
             // The tile is marked empty once every blade is gone, which decides whether an expired
             // flower gives the tile back as Grass.
-            grss_out = true; //只有一根草没有了才吃花
+            grass_out = true; //只有一根草没有了才吃花
         }
 
          // The blade object is destroyed only after the 2.4 s cut animation, once it has been
@@ -366,15 +363,15 @@ public class Grass : MonoBehaviour
     private void CreateFloor(int id,int id_1)
     {
         // id 0 uses prefab 0, ids 1 to 4 use prefab 1, and every other id uses prefab 2.
-        int iRan = 2;
+        int iFloorIdx = 2;
         if (id == 0)
-            iRan = 0;
+            iFloorIdx = 0;
         else if (id <= 4)
-            iRan = 1;
+            iFloorIdx = 1;
 
-        GameObject obj = Instantiate(PublicPropertyManager.I.LitFloor[iRan]);
+        GameObject obj = Instantiate(PublicPropertyManager.I.LitFloor[iFloorIdx]);
         obj.transform.Find("top").GetComponent<MeshRenderer>().material = PublicPropertyManager.I.LitFloor_Mat[id_1];
-        obj.name = iRan.ToString();
+        obj.name = iFloorIdx.ToString();
         obj.transform.SetParent(m_tfFloor, true);
         obj.transform.localPosition = Vector3.zero;
         obj.transform.localScale = Vector3.one;

@@ -69,7 +69,7 @@ public class AroundSelf : MonoBehaviour
     /// <summary>
     /// 速度基值
     /// </summary>
-    private int _baseVlaue;
+    private int _baseValue;
 
     /// <summary>
     /// Write-only. true spins in the speed direction and false reverses it.
@@ -80,18 +80,18 @@ public class AroundSelf : MonoBehaviour
         {
             if (value)
             {
-                _baseVlaue = speed;
+                _baseValue = speed;
             }
             else
             {
-                _baseVlaue = -speed;
+                _baseValue = -speed;
             }
         }
     }
 
     void Start()
     {
-        _baseVlaue = speed;
+        _baseValue = speed;
         // With no center assigned, the object rotates around its own position.
         if (null == center)
         {
@@ -146,18 +146,18 @@ public class AroundSelf : MonoBehaviour
 
     public void Update_Event()
     {
-        float _value = _baseVlaue;
+        float _value = _baseValue;
         if (null != GameIngView.I)
         {
             // Fever state doubles the rotation speed.
-            _value = GameIngView.I.isFeverState ? _baseVlaue * 2 : _baseVlaue;
+            _value = GameIngView.I.isFeverState ? _baseValue * 2 : _baseValue;
         }
         // The angle per call is the base speed scaled by GameIngUtils.ienable, so the rotation
         // depends on that value rather than on frame time.
         transform.RotateAround(center.position, vector3, -GameIngUtils.ienable * _value);
         // Keeps the object in its plane by clearing any z drift that RotateAround introduces.
-        var _angle = transform.localPosition;
-        _angle.z = 0;
-        transform.localPosition = _angle;
+        var _pos = transform.localPosition;
+        _pos.z = 0;
+        transform.localPosition = _pos;
     }
 }

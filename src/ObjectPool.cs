@@ -45,10 +45,9 @@ public class ObjectPool : MonoBehaviour
     {
         if (bulletList.Count < count)
         {
-            int m_count = bulletList.Count;
-            for (int i = m_count; i < count; i++)
+            for (int i = bulletList.Count; i < count; i++)
             {
-                CreatBullet();
+                CreateBullet();
             }
         }
     }
@@ -57,11 +56,11 @@ public class ObjectPool : MonoBehaviour
     {
         for (int i =0;i< count; i++)
         {
-            CreatLbl();
+            CreateLbl();
         }
     }
 
-    GameObject CreatLbl()
+    GameObject CreateLbl()
     {
         GameObject item = GameObject.Instantiate(LblPrefab);
         LblList.Add(item);
@@ -73,10 +72,10 @@ public class ObjectPool : MonoBehaviour
     {
         for (int i = 0; i < count; i++)
         {
-            CreatBullet();
+            CreateBullet();
         }
     }
-    GameObject CreatBullet()
+    GameObject CreateBullet()
     {
         GameObject item = GameObject.Instantiate(bulletPrefab);
         bulletList.Add(item);
@@ -99,7 +98,7 @@ public class ObjectPool : MonoBehaviour
                 return item;
             }
         }
-        return CreatLbl();
+        return CreateLbl();
     }
     /// <summary>
     /// Same as GetLbl for bullets: first inactive instance, otherwise a new one added to the pool.
@@ -114,7 +113,7 @@ public class ObjectPool : MonoBehaviour
                 return item;
             }
         }
-        return CreatBullet();
+        return CreateBullet();
     }
 
     /// <summary>

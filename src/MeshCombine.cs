@@ -9,18 +9,18 @@ public class MeshCombine : MonoBehaviour
     [ContextMenu("Combine")]
     void Combine()
     {
-        G();
+        CombineChildMeshes();
     }
 
-    void G()
+    void CombineChildMeshes()
     {
-        MeshRenderer[] meshRenderes = GetComponentsInChildren<MeshRenderer>();
+        MeshRenderer[] meshRenderers = GetComponentsInChildren<MeshRenderer>();
         // Materials are gathered in renderer order. The submeshes follow filter order, so the two
         // orders have to match.
-        Material[] materials = new Material[meshRenderes.Length];
-        for (int i = 0; i < meshRenderes.Length; i++)
+        Material[] materials = new Material[meshRenderers.Length];
+        for (int i = 0; i < meshRenderers.Length; i++)
         {
-            materials[i] = meshRenderes[i].sharedMaterial;
+            materials[i] = meshRenderers[i].sharedMaterial;
         }
         MeshFilter[] meshFilters = GetComponentsInChildren<MeshFilter>();
         CombineInstance[] combine = new CombineInstance[meshFilters.Length];

@@ -182,7 +182,7 @@ public class SceneToolTests : StandInTest
     }
 
     [Fact]
-    public void T5_ggg_puts_a_model_on_each_target()
+    public void T5_ModelAttacher_puts_a_model_on_each_target()
     {
         Material mat = Mat("lit");
         var targets = new List<Transform>();
@@ -195,7 +195,7 @@ public class SceneToolTests : StandInTest
                 t.localScale = Vector3.one * 2;
                 targets.Add(t);
             }
-            Add<ggg>("ggg", "m_litTf", targets, "m_models", Model("Model"), "m_mat", mat);
+            Add<ModelAttacher>("ModelAttacher", "m_litTf", targets, "m_models", Model("Model"), "m_mat", mat);
         });
         foreach (Transform t in targets)
         {

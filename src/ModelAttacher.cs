@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-public class ggg : MonoBehaviour
+public class ModelAttacher : MonoBehaviour
 {
     [SerializeField] private List<Transform> m_litTf;
     [SerializeField] private GameObject m_models;

@@ -196,8 +196,8 @@ public class GameTests : StandInTest
         GameIngView.I.InitMap(DynamiPointUtils.getMapdata(1, 3));
         Host.Run(4);
         int score = GameIngView.I.Score;
-        GameIngPresenters.UpadteScore(10);                         // two additions in one frame both count
-        GameIngPresenters.UpadteScore(40);
+        GameIngPresenters.UpdateScore(10);                         // two additions in one frame both count
+        GameIngPresenters.UpdateScore(40);
         Host.Step(2);
         Assert.Equal(score + 50, GameIngView.I.Score);
         Assert.True(Host.Click("BtnStart"));
@@ -236,7 +236,7 @@ public class GameTests : StandInTest
         Assert.Equal(3, Saved().level);
         // The next round's first level plays: a tap while the far end is over a tile swaps onto it and cuts there.
         PlayerControll bar = GameIngPresenters.playerControll;
-        Assert.True(RunUntil(() => GameIngUtils.bCanClick && GameIngUtils.isOutView(bar.transform_end), 3));
+        Assert.True(RunUntil(() => GameIngUtils.bCanClick && GameIngUtils.isOverTile(bar.transform_end), 3));
         int grass = GameIngUtils.grassCnt;
         Assert.True(Host.Click("TapArea"));
         Assert.True(RunUntil(() => GameIngUtils.grassCnt < grass, 1));

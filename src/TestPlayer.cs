@@ -90,18 +90,18 @@ public class TestPlayer : MonoBehaviour
         {
             LengthChange();
         });
-        float value_vertify = length - _afterLength;
+        float value_diff = length - _afterLength;
         if (transform_around.Equals(transform_around_tou))
         {
-            transform_around_di.DOLocalMoveX(baseP_di + value_vertify, timer).SetEase(Ease.Linear);
+            transform_around_di.DOLocalMoveX(baseP_di + value_diff, timer).SetEase(Ease.Linear);
      
-            body.transform.DOLocalMoveX((baseP_di + value_vertify + baseP_tou) / 2f, timer).SetEase(Ease.Linear);
+            body.transform.DOLocalMoveX((baseP_di + value_diff + baseP_tou) / 2f, timer).SetEase(Ease.Linear);
         }
         else
         {
-            transform_around_tou.DOLocalMoveX(baseP_tou + value_vertify * flagN, timer).SetEase(Ease.Linear);
+            transform_around_tou.DOLocalMoveX(baseP_tou + value_diff * flagN, timer).SetEase(Ease.Linear);
 
-            body.transform.DOLocalMoveX((baseP_di +( baseP_tou + value_vertify * flagN)) / 2f, timer).SetEase(Ease.Linear);
+            body.transform.DOLocalMoveX((baseP_di +( baseP_tou + value_diff * flagN)) / 2f, timer).SetEase(Ease.Linear);
         }
         _afterLength = length;
     }
